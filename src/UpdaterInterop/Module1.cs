@@ -1,0 +1,840 @@
+// class Module1 static functions
+
+using System;
+using System.Diagnostics;
+using System.Threading;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Security;
+
+internal partial class Module1
+{
+    [FixedAddressValueType]
+    internal static int fl;
+    [FixedAddressValueType]
+    internal static b.Progress fn;
+    [FixedAddressValueType]
+    internal static b.Progress fp;
+    [FixedAddressValueType]
+    internal static int fu;
+    [FixedAddressValueType]
+    internal static bool fw;
+    [FixedAddressValueType]
+    internal static b.Progress fx;
+    [FixedAddressValueType]
+    internal static b.Progress fz;
+    [FixedAddressValueType]
+    internal static unsafe delegate*<void>* __onexitend_app_domain;
+    [FixedAddressValueType]
+    internal static unsafe void* gm;
+    [FixedAddressValueType]
+    internal static int gn;
+    [FixedAddressValueType]
+    internal static ulong __exit_list_size_app_domain;
+    [FixedAddressValueType]
+    internal static unsafe delegate*<void>* __onexitbegin_app_domain;
+
+    [DllImport("KERNEL32.dll", EntryPoint = "DecodePointer")]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    [SecurityCritical]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern unsafe void* DecodePointer(void* _Ptr);
+
+    [DllImport("KERNEL32.dll", EntryPoint = "EncodePointer")]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    [SecurityCritical]
+    [SuppressUnmanagedCodeSecurity]
+    public static extern unsafe void* EncodePointer(void* _Ptr);
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool he(CManagedUpdater* p) { return iu((m*)p).IsUpdaterDLLLoaded; }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool hf(CManagedUpdater* p) { return iu((m*)p).IsInstallingUpdate; }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool hg(CManagedUpdater* p) { return iu((m*)p).IsUpdateReadyToInstall(); }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool hh(CManagedUpdater* p) { return iu((m*)p).IsMarketingMessageReady(); }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool hi(CManagedUpdater* p) { return iu((m*)p).IsNewVersionAvailable(); }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool hj(CManagedUpdater* p) { return iu((m*)p).IsSameMajorAvailable(); }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool hk(CManagedUpdater* p, ATL.h* strKeyType)
+    {
+        string str = new string(na((ATL.ae*)strKeyType));
+        return iu((m*)p).IsProductKeySet(str);
+    }
+
+    internal static unsafe void hl(CManagedUpdater* p, ATL.h* strKey)
+    {
+        string str = new string(na((ATL.ae*)strKey));
+        iu((m*)p).ProductActivation = str;
+    }
+
+    internal static unsafe void hm(CManagedUpdater* p, ATL.h* strKeyType)
+    {
+        string str = new string(na((ATL.ae*)strKeyType));
+        iu((m*)p).ProductKeyType = str;
+    }
+
+    internal static unsafe void hr(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bDisable)
+    {
+        iu((m*)p).DisableAutoUpdate = bDisable;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool hs(CManagedUpdater* p) { return iu((m*)p).DisableAutoUpdate; }
+
+    internal static unsafe int ht(CManagedUpdater* p) { return iu((m*)p).Status; }
+
+    internal static unsafe void hu(CManagedUpdater* p) { iu((m*)p).ShowNotificationWindow(); }
+
+    internal static unsafe void hv(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bOnUIThreadAlready, [MarshalAs(UnmanagedType.U1)] bool bDisableDWMTransitions)
+    {
+        iu((m*)p).CloseNotificationWindow(bOnUIThreadAlready, bDisableDWMTransitions);
+    }
+
+    internal static unsafe void hw(CManagedUpdater* p) { iu((m*)p).ShowStatusErrorWindow(); }
+
+    internal static unsafe void hx(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bShowSpinner) { iu((m*)p).ShowStatusPopupWindow(bShowSpinner); }
+
+    internal static unsafe void hy(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bDisableDWMTransitions)
+    {
+        iu((m*)p).HideStatusPopupWindow(bDisableDWMTransitions);
+    }
+
+    internal static unsafe void hz(CManagedUpdater* p) { iu((m*)p).DisableProductUpdating(); }
+
+    internal static unsafe void ia(CManagedUpdater* p) { iu((m*)p).CheckServerForUpdateNow(); }
+
+    internal static unsafe void ib(CManagedUpdater* p) { iu((m*)p).InstallUpdateNow(); }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ic(CManagedUpdater* p) { return iu((m*)p).IsPopupVisible(); }
+
+    internal static unsafe void ie(CManagedUpdater* p, HWND__* hOwner) { iu((m*)p).HWndOwner = new IntPtr(hOwner); }
+
+    internal static unsafe void ik(std.k* p) { }
+		
+	[SecuritySafeCritical]
+    internal static unsafe CManagedUpdater.delegate_proxy_type io(l* p)
+    {
+        IntPtr hnd = new IntPtr(*(long*)p);
+		GCHandle gch = (GCHandle) hnd;
+		return (CManagedUpdater.delegate_proxy_type) gch.Target;
+    }
+
+	[SecuritySafeCritical]
+    internal static unsafe CManagedUpdater.delegate_proxy_type ip(l* p)
+    {
+        IntPtr hnd = new IntPtr(*(long*)p);
+		GCHandle gch = (GCHandle) hnd;
+		return (CManagedUpdater.delegate_proxy_type) gch.Target;
+    }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static unsafe l* iq(l* p, CManagedUpdater.delegate_proxy_type t)
+    {
+		IntPtr hnd = new IntPtr(*(long*)p);
+		GCHandle gch = (GCHandle) hnd;
+		gch.Target = t;
+        return p;
+    }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static unsafe void ir(l* p)
+    {
+        IntPtr hnd = new IntPtr(*(long*)p);
+		GCHandle gch = (GCHandle) hnd;
+		gch.Free();
+		*(long*)p = 0L;
+    }
+
+	[SecuritySafeCritical]
+	[DebuggerStepThrough]
+    internal static unsafe l* it(l* p)
+    {
+        IntPtr hnd = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+        *(long*)p = hnd.ToInt64();
+        return p;
+    }
+
+	[SecuritySafeCritical]
+    internal static unsafe UpdaterWrapperDotNet.CWrapper iu(m* p)
+    {
+        IntPtr hnd = new IntPtr(*(long*)p);
+		GCHandle gch = (GCHandle) hnd;
+		return (UpdaterWrapperDotNet.CWrapper) gch.Target;
+    }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static unsafe void iv(m* p)
+    {
+        IntPtr hnd = new IntPtr(*(long*)p);
+		GCHandle gch = (GCHandle) hnd;
+		gch.Free();
+		*(long*)p = 0L;
+    }
+
+    internal static unsafe void iw(msclr.j* p, UpdaterWrapperDotNet.CWrapper _new_ptr)
+    {
+        if ((object)iu((m*)p) != (object)_new_ptr)
+        {
+            if ((object)iu((m*)p) != null)
+            {
+                IDisposable obj = (IDisposable) iu((m*)p);
+                if (obj != null)
+                {
+                    obj.Dispose();
+                }
+            }
+            ix((m*)p, _new_ptr);
+        }
+    }
+
+    [SecurityCritical]
+	[DebuggerStepThrough]
+    internal static unsafe m* ix(m* p, UpdaterWrapperDotNet.CWrapper t)
+    {
+		IntPtr hnd = new IntPtr(*(long*)p);
+		GCHandle gch = (GCHandle) hnd;
+		gch.Target = t;
+        return p;
+    }
+
+    internal static unsafe void iz(CException* p) { }
+
+    internal static unsafe void jc(CObject* p, CArchive* ar) { }
+
+    internal static unsafe void jd(CObject* p) { }
+
+    internal static unsafe void je(CObject* p, CDumpContext* dc) { }
+
+    internal static unsafe void jg(void* p) { delete(p); }
+
+    internal static unsafe void* jh(ulong nSize) { return @new(nSize); }
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe CException* my(CException* p0);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe ATL.h* mz(ATL.h* p0);
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void delete(void* p0);
+
+    internal static int _AfxInitManaged() { return 0; }
+
+    internal static unsafe void jk() { _atexit_m(&jl); }
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void __CxxUnregisterExceptionObject(void* p0,
+                                                                      int p1);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern int __CxxQueryExceptionSize();
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe int __CxxDetectRethrow(void* p0);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe int
+        __CxxRegisterExceptionObject(void* p0, void* p1);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe int __CxxExceptionFilter(void* p0,
+                                                           void* p1, int p2,
+                                                           void* p3);
+
+    internal static unsafe PostRawDllMain* ks(PostRawDllMain* p)
+    {
+        RawDllMain(null, 1u, null);
+        return p;
+    }
+
+    internal static unsafe void ku() { RawDllMain(null, 0u, null); }
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe char* na(ATL.ae* p0);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void nb(ATL.h* p0);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe ATL.ae* nc(ATL.ae* p0, ATL.IAtlStringMgr* p1);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe ATL.IAtlStringMgr* AfxGetStringManager();
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void nd(ATL.ae* p0);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern void AfxThrowInvalidArgException();
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe ATL.h* ne(ATL.h* p0, char* p1);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe ATL.h* mz(ATL.h* p0, char* p1);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern void _invalid_parameter_noinfo_noreturn();
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void* @new(ulong p0);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void _CxxThrowException(void* p0,
+                                                          _s__ThrowInfo* p1);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void
+        __std_exception_destroy(__std_exception_data* p0);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void
+        __std_exception_copy(__std_exception_data* p0, __std_exception_data* p1);
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void nf(void* p0, ulong p1);
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void delete(void* p0, ulong p1);
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe int ng(_RTL_CRITICAL_SECTION* p0,
+                                         uint p1, uint p2);
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe ATL.CAtlComModule* nh(ATL.CAtlComModule* p0);
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void ni(ATL.CAtlComModule* p0);
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void nj(ATL.CAtlComModule* p0);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void free(void* p0);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern int AfxIsModuleDll();
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe int InternalDllMain(HINSTANCE__* p0,
+                                                      uint p1, void* p2);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe HINSTANCE__* AfxGetInstanceHandleHelper();
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe int RawDllMain(HINSTANCE__* p0,
+                                                 uint p1, void* p2);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe int
+        __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void** __current_exception_context();
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern void terminate();
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void** __current_exception();
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void* _getFiberPtrId();
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern void _cexit();
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern void Sleep(uint p0);
+
+    [DllImport("", EntryPoint = "", SetLastError = true,
+               CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+	[SuppressUnmanagedCodeSecurity]
+    internal static extern void abort();
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool __scrt_is_safe_for_managed_code()
+    {
+        uint value = __scrt_native_dllmain_reason;
+        switch (value)
+        {
+            case 0U:
+            case 1U:
+                return false;
+        }
+        return true;
+    }
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[SuppressUnmanagedCodeSecurity]
+	internal static extern void __security_init_cookie();
+
+	[SecuritySafeCritical]
+	internal static unsafe int lc(void* cookie)
+	{
+		GC.KeepAlive(int.MaxValue);
+		return 0;
+	}
+
+    [SecuritySafeCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool lf()
+    {
+        return (ld() && !fs) ||
+               ((le() && !fy) && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool lg() { return fq; }
+
+    internal static void li() { fu = 0; }
+
+    internal static void lj() { fl = 0; }
+
+    internal static void lk() { fw = false; }
+
+    internal static void ll() { fx = b.Progress.NotStarted; }
+
+    internal static void lm() { fn = b.Progress.NotStarted; }
+
+    internal static void ln() { fz = b.Progress.NotStarted; }
+
+    internal static void lo() { fp = b.Progress.NotStarted; }
+    
+	[SecuritySafeCritical]
+    internal static unsafe void lq(b.LanguageSupport* p) { mf((al*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n"); lh(); }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static unsafe void lu(b.LanguageSupport* p)
+    {
+        mf((al*)p, "The C++ module failed to load during registration for the unload events.\n");
+        ky(lz);
+    }
+
+	[SecurityCritical]
+    internal static void lw() { _app_exit_callback(); }
+
+    [SecurityCritical]
+    internal static unsafe int lx(void* cookie)
+    {
+        _exit_callback();
+        fs = false;
+        if (fv)
+        {
+            _cexit();
+            __scrt_current_native_startup_state = __scrt_native_startup_state.uninitialized;
+            fv = false;
+        }
+        fy = false;
+        return 0;
+    }
+
+	[SecurityCritical]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	[PrePrepareMethod]
+    internal static void lz(object A_0, EventArgs A_1)
+    {
+        if (fu != 0)
+        {
+            bool flag = Interlocked.Exchange(ref fl, 1) == 0;
+            if (flag)
+            {
+                bool flag2 = Interlocked.Decrement(ref ft) == 0;
+                lw();
+                if (flag2)
+                {
+                    ly();
+                }
+            }
+        }
+    }
+
+	[SecurityCritical]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	[DebuggerStepThrough]
+    internal static unsafe void ma(b.LanguageSupport* p, Exception innerException)
+    {
+        try
+        {
+            bool flag = Interlocked.Decrement(ref ft) == 0;
+            lw();
+            if (flag)
+            {
+                ly();
+            }
+        }
+        catch (Exception value)
+        {
+            kw(innerException, value);
+        }
+        catch
+        {
+            kw(innerException, null);
+        }
+    }
+
+	[SecurityCritical]
+    internal static unsafe b.LanguageSupport* mb(b.LanguageSupport* p) { mh((al*)p); return p; }
+
+	[SecurityCritical]
+    internal static unsafe void mc(b.LanguageSupport* p)
+    {
+        mg((al*)p);
+    }
+
+    [SecurityCritical]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	[DebuggerStepThrough]
+    internal static unsafe void md(b.LanguageSupport* p)
+    {
+        bool flag = false;
+        RuntimeHelpers.PrepareConstrainedRegions();
+        try
+        {
+            mf((al*)p, "The C++ module failed to load.\n");
+            RuntimeHelpers.PrepareConstrainedRegions();
+            try
+            {
+            }
+            finally
+            {
+                Interlocked.Increment(ref ft);
+                flag = true;
+            }
+            lv(p);
+        }
+        catch (Exception innerException)
+        {
+            if (flag)
+            {
+                ma(p, innerException);
+            }
+            kx(me((al*)p), innerException);
+        }
+        catch
+        {
+            if (flag)
+            {
+                ma(p, null);
+            }
+            kx(me((al*)p), null);
+        }
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe string me(al* p)
+    {
+        IntPtr hnd = new IntPtr(*(long*)p);
+		GCHandle gch = (GCHandle) hnd;
+		return (string) gch.Target;
+    }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static unsafe al* mf(al* p, string t)
+    {
+        IntPtr hnd = new IntPtr(*(long*)p);
+		GCHandle gch = (GCHandle) hnd;
+		gch.Target = t;
+        return p;
+    }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static unsafe void mg(al* p)
+    {
+        IntPtr hnd = new IntPtr(*(long*)p);
+		GCHandle gch = (GCHandle) hnd;
+		gch.Free();
+		*(long*)p = 0L;
+    }
+
+	[SecuritySafeCritical]
+	[DebuggerStepThrough]
+    internal static unsafe al* mh(al* p)
+    {
+        IntPtr hnd = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+        *(long*)p = hnd.ToInt64();
+        return p;
+    }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static unsafe ValueType mi()
+    {
+        if (gm != null)
+        {
+            IntPtr value = new IntPtr(gm);
+            return (ValueType) GCHandle.FromIntPtr(value);
+        }
+        return null;
+    }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static unsafe void mj(object value)
+    {
+        gm = null;
+        mk(value);
+    }
+
+    [SecurityCritical]
+	[DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool mn() { return ml() != null; }
+
+	[SecurityCritical]
+    [DebuggerStepThrough]
+    internal static void mo()
+    {
+        if (!mn())
+        {
+            mj(new object());
+            gn = 0;
+        }
+        gn++;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static void mp()
+    {
+        gn--;
+        if (gn == 0)
+        {
+            mm();
+        }
+    }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static void mq() { Monitor.Enter(ml()); }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static void mr() { Monitor.Exit(ml()); }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool ms()
+    {
+        bool flag = false;
+        if (mn())
+        {
+            mq();
+            flag = true;
+        }
+        return flag;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool mt()
+    {
+        bool flag = false;
+        if (mn())
+        {
+            mr();
+            flag = true;
+        }
+        return flag;
+    }
+
+    [SecurityCritical]
+	[DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool mu()
+    {
+        mo();
+        return mn();
+    }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static void mv() { mp(); }
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+    internal static unsafe int _initatexit_m()
+    {
+        bool flag = true;
+        int result = 0;
+        if (mu() == flag)
+        {
+            IntPtr hglobal = Marshal.AllocHGlobal(256);
+            gk = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
+            go = gk;
+            gl = 32uL;
+            result = 1;
+        }
+        return result;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe int _initatexit_app_domain()
+    {
+        bool flag = true;
+        if (mu() == flag)
+        {
+            IntPtr hglobal = Marshal.AllocHGlobal(256);
+            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
+            __onexitend_app_domain = __onexitbegin_app_domain;
+            __exit_list_size_app_domain = 32uL;
+        }
+        return 1;
+    }
+
+	[DebuggerStepThrough]
+    internal static ModuleHandle mw() { return typeof(b.ThisModule).Module.ModuleHandle; }
+
+    [SecurityCritical]
+	[DebuggerStepThrough]
+    internal static unsafe delegate*<void*> mx(delegate*<void*> methodToken)
+    {
+        ModuleHandle moduleHandle = mw();
+        RuntimeMethodHandle runtimeMethodHandle = moduleHandle.ResolveMethodHandle((int) (IntPtr) methodToken);
+        IntPtr functionPointer = runtimeMethodHandle.GetFunctionPointer();
+        return (delegate*<void*>) functionPointer.ToPointer();
+    }
+
+    internal static void kw(Exception innerException,
+                                 Exception nestedException)
+    {
+        throw new b.ModuleLoadExceptionHandlerException(
+            "A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n",
+            innerException,
+            nestedException);
+    }
+
+    internal static void kx(string errorMessage)
+    {
+        throw new b.ModuleLoadException(errorMessage);
+    }
+
+    internal static void kx(string errorMessage, Exception innerException)
+    {
+        throw new b.ModuleLoadException(errorMessage, innerException);
+    }
+
+    internal static void ky(EventHandler handler)
+    {
+        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+    }
+}
