@@ -25,7 +25,7 @@ internal partial class Module1
     [FixedAddressValueType]
     internal static b.Progress fz;
     [FixedAddressValueType]
-    internal static unsafe delegate*<void>* __onexitend_app_domain;
+    internal static unsafe void** __onexitend_app_domain;
     [FixedAddressValueType]
     internal static unsafe void* gm;
     [FixedAddressValueType]
@@ -33,7 +33,7 @@ internal partial class Module1
     [FixedAddressValueType]
     internal static ulong __exit_list_size_app_domain;
     [FixedAddressValueType]
-    internal static unsafe delegate*<void>* __onexitbegin_app_domain;
+    internal static unsafe void** __onexitbegin_app_domain;
 
     [DllImport("KERNEL32.dll", EntryPoint = "DecodePointer")]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -224,18 +224,19 @@ internal partial class Module1
 
     internal static unsafe void* jh(ulong nSize) { return @new(nSize); }
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe CException* my(CException* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe ATL.h* mz(ATL.h* p0);
 
+    [DllImport("UpdaterInteropNative")]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void delete(void* p0);
@@ -244,33 +245,33 @@ internal partial class Module1
 
     internal static unsafe void jk() { _atexit_m(&jl); }
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void __CxxUnregisterExceptionObject(void* p0,
                                                                       int p1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern int __CxxQueryExceptionSize();
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int __CxxDetectRethrow(void* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int
         __CxxRegisterExceptionObject(void* p0, void* p1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -286,79 +287,80 @@ internal partial class Module1
 
     internal static unsafe void ku() { RawDllMain(null, 0u, null); }
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe char* na(ATL.ae* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void nb(ATL.h* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe ATL.ae* nc(ATL.ae* p0, ATL.IAtlStringMgr* p1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe ATL.IAtlStringMgr* AfxGetStringManager();
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void nd(ATL.ae* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern void AfxThrowInvalidArgException();
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe ATL.h* ne(ATL.h* p0, char* p1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe ATL.h* mz(ATL.h* p0, char* p1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern void _invalid_parameter_noinfo_noreturn();
 
+    [DllImport("UpdaterInteropNative")]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void* @new(ulong p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void _CxxThrowException(void* p0,
                                                           _s__ThrowInfo* p1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void
         __std_exception_destroy(__std_exception_data* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -390,13 +392,13 @@ internal partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void nj(ATL.CAtlComModule* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void free(void* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -407,37 +409,38 @@ internal partial class Module1
     internal static extern unsafe int InternalDllMain(HINSTANCE__* p0,
                                                       uint p1, void* p2);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe HINSTANCE__* AfxGetInstanceHandleHelper();
 
+    [DllImport("UpdaterInteropNative")]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int RawDllMain(HINSTANCE__* p0,
                                                  uint p1, void* p2);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int
         __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void** __current_exception_context();
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern void terminate();
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -447,19 +450,19 @@ internal partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void* _getFiberPtrId();
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern void _cexit();
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
     internal static extern void Sleep(uint p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true,
+    [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -794,7 +797,7 @@ internal partial class Module1
         if (mu() == flag)
         {
             IntPtr hglobal = Marshal.AllocHGlobal(256);
-            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
+            __onexitbegin_app_domain = (void**)EncodePointer(hglobal.ToPointer());
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32uL;
         }

@@ -1,0 +1,227 @@
+// class Module1: the C++/CLI module start-up and shut-down members that Module1.cs calls
+
+using System;
+using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+
+namespace System.Runtime.CompilerServices
+{
+    // net48 lacks it; the compiler emits the marked method as the module constructor.
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute { }
+}
+
+internal partial class Module1
+{
+    [FixedAddressValueType]
+    internal static bool fs;
+    [FixedAddressValueType]
+    internal static bool fy;
+    [FixedAddressValueType]
+    internal static bool fv;
+    [FixedAddressValueType]
+    internal static bool fq;
+    [FixedAddressValueType]
+    internal static int ft;
+    [FixedAddressValueType]
+    internal static unsafe void* gk;
+    [FixedAddressValueType]
+    internal static unsafe void* go;
+    [FixedAddressValueType]
+    internal static ulong gl;
+    [FixedAddressValueType]
+    internal static uint __scrt_native_dllmain_reason = uint.MaxValue;
+    [FixedAddressValueType]
+    internal static __scrt_native_startup_state __scrt_current_native_startup_state;
+    [FixedAddressValueType]
+    internal static PostRawDllMain postRawDllMain;
+
+    // The module constructor
+    [ModuleInitializer]
+    [SecurityCritical]
+    internal static unsafe void cctor()
+    {
+        li();
+        lj();
+        lk();
+        ll();
+        lm();
+        ln();
+        lo();
+        b.LanguageSupport languageSupport;
+        mb(&languageSupport);
+        try
+        {
+            md(&languageSupport);
+        }
+        finally
+        {
+            mc(&languageSupport);
+        }
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool ld() { return true; }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool le() { return false; }
+
+    [SecurityCritical]
+    internal static unsafe void lh()
+    {
+        int token = typeof(Module1).GetMethod("lc", BindingFlags.NonPublic | BindingFlags.Static).MetadataToken;
+        ((delegate*<void*, int>)mx((delegate*<void*>)token))(null);
+        fq = true;
+    }
+
+    [SecurityCritical]
+    internal static unsafe void lv(b.LanguageSupport* p)
+    {
+        fw = AppDomain.CurrentDomain.IsDefaultAppDomain();
+        mf((al*)p, "The C++ module failed to load during vtable initialization.\n");
+        fx = b.Progress.Started;
+        fx = b.Progress.Finished;
+        if (lf())
+        {
+            lq(p);
+        }
+        mf((al*)p, "The C++ module failed to load during native initialization.\n");
+        fn = b.Progress.Started;
+        fn = b.Progress.Finished;
+        mf((al*)p, "The C++ module failed to load during process initialization.\n");
+        fz = b.Progress.Started;
+        _initatexit_m();
+        fixed (PostRawDllMain* post = &postRawDllMain)
+        {
+            ks(post);
+        }
+        jk();
+        fz = b.Progress.Finished;
+        fs = true;
+        mf((al*)p, "The C++ module failed to load during appdomain initialization.\n");
+        fp = b.Progress.Started;
+        _initatexit_app_domain();
+        fp = b.Progress.Finished;
+        fu = 1;
+        lu(p);
+    }
+
+    [SecurityCritical]
+    internal static unsafe void ly()
+    {
+        if (lg())
+        {
+            lx(null);
+        }
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static object ml()
+    {
+        ValueType handle = mi();
+        return handle != null ? ((GCHandle)handle).Target : null;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void mk(object value)
+    {
+        ValueType handle = mi();
+        if (handle == null)
+        {
+            gm = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+        }
+        else
+        {
+            GCHandle gch = (GCHandle)handle;
+            gch.Target = value;
+        }
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void mm()
+    {
+        ValueType handle = mi();
+        if (handle != null)
+        {
+            ((GCHandle)handle).Free();
+            gm = null;
+        }
+    }
+
+    internal static void jl() { ku(); }
+
+    [SecurityCritical]
+    internal static unsafe int _atexit_m(delegate*<void> func)
+    {
+        int result = -1;
+        if (ms())
+        {
+            try
+            {
+                void** begin = (void**)DecodePointer(gk);
+                void** end = (void**)DecodePointer(go);
+                ulong count = (ulong)(end - begin);
+                if (count == gl)
+                {
+                    IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((long)(2 * gl * (ulong)sizeof(void*))));
+                    begin = (void**)grown.ToPointer();
+                    end = begin + count;
+                    gl *= 2;
+                    gk = EncodePointer(begin);
+                }
+                *end++ = EncodePointer(func);
+                go = EncodePointer(end);
+                result = 0;
+            }
+            finally
+            {
+                mt();
+            }
+        }
+        return result;
+    }
+
+    // Runs an exit list, last added first, then frees it.
+    [SecurityCritical]
+    internal static unsafe void _exit_list_run(void* begin, void* end)
+    {
+        void** first = (void**)DecodePointer(begin);
+        for (void** last = (void**)DecodePointer(end); --last >= first;)
+        {
+            ((delegate*<void>)DecodePointer(*last))();
+        }
+        Marshal.FreeHGlobal(new IntPtr(first));
+    }
+
+    [SecurityCritical]
+    internal static unsafe void _app_exit_callback()
+    {
+        if (__exit_list_size_app_domain != 0)
+        {
+            _exit_list_run(__onexitbegin_app_domain, __onexitend_app_domain);
+            __onexitbegin_app_domain = null;
+            __onexitend_app_domain = null;
+            __exit_list_size_app_domain = 0;
+            mv();
+        }
+    }
+
+    [SecurityCritical]
+    internal static unsafe void _exit_callback()
+    {
+        if (gl != 0)
+        {
+            _exit_list_run(gk, go);
+            gk = null;
+            go = null;
+            gl = 0;
+            mv();
+        }
+    }
+}

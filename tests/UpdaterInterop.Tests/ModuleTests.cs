@@ -1,0 +1,106 @@
+using System;
+using System.Runtime.CompilerServices;
+using Xunit;
+
+// Module start-up and shut-down; a test that shuts the module down does it in a second AppDomain.
+public unsafe class ModuleTests
+{
+    public class Sink : MarshalByRefObject
+    {
+        public string Log { get; private set; } = "";
+
+        public void Add(string text) { Log += text; }
+    }
+
+    static void Record(string text) { ((Sink)AppDomain.CurrentDomain.GetData("sink")).Add(text); }
+
+    static void First() { Record("1"); }
+
+    static void Middle() { Record("2"); }
+
+    static void Last() { Record("3"); }
+
+    // Mono runs a module's constructor in a domain when it compiles the module's code there; code already
+    // compiled in another domain is shared, so the domain loads the module as the runtime does on first use.
+    static void LoadModule() { RuntimeHelpers.RunModuleConstructor(typeof(Module1).Module.ModuleHandle); }
+
+    static string RunInSecondDomain(CrossAppDomainDelegate callback)
+    {
+        Sink sink = new Sink();
+        AppDomain domain = AppDomain.CreateDomain("second", null, AppDomain.CurrentDomain.SetupInformation);
+        domain.SetData("sink", sink);
+        domain.DoCallBack(LoadModule);
+        domain.DoCallBack(callback);
+        AppDomain.Unload(domain);
+        return sink.Log;
+    }
+
+    [Fact]
+    public void ModuleIsInitializedWhenLoaded()
+    {
+        LoadModule();
+        Assert.Equal(1, Module1.fu);
+        Assert.Equal(b.Progress.Finished, Module1.fx);
+        Assert.Equal(b.Progress.Finished, Module1.fn);
+        Assert.Equal(b.Progress.Finished, Module1.fz);
+        Assert.Equal(b.Progress.Finished, Module1.fp);
+        Assert.True(Module1.fs);
+        Assert.True(Module1.fq);
+        Assert.True(Module1.gk != null);
+        Assert.Equal(32uL, Module1.gl);
+        Assert.True(Module1.__onexitbegin_app_domain != null);
+    }
+
+    static void AddExitFunctions()
+    {
+        Module1._atexit_m(&First);
+        for (int i = 0; i < 39; i++)
+        {
+            Module1._atexit_m(&Middle);
+        }
+        Module1._atexit_m(&Last);
+    }
+
+    [Fact]
+    public void ExitFunctionsRunOnceLastAddedFirstWhenTheDomainUnloads()
+    {
+        Assert.Equal("3" + new string('2', 39) + "1", RunInSecondDomain(AddExitFunctions));
+    }
+
+    static void ShutDownTwice()
+    {
+        Module1._atexit_m(&First);
+        Module1.lz(null, EventArgs.Empty);
+        Module1.lz(null, EventArgs.Empty);
+        Record(" fs=" + Module1.fs + " ft=" + Module1.ft + " lock=" + Module1.mn());
+    }
+
+    [Fact]
+    public void ShutDownRunsOnceAndFreesTheLock()
+    {
+        Assert.Equal("1 fs=False ft=0 lock=False", RunInSecondDomain(ShutDownTwice));
+    }
+
+    static void TakeAndReleaseLock()
+    {
+        Module1.mo();
+        Module1.mo();
+        Record(" " + Module1.ms() + Module1.mt());
+        Module1.mp();
+        Record(" " + Module1.mn());
+        Module1.mp();
+        Record(" " + Module1.mn() + Module1.ms() + Module1.mt());
+    }
+
+    static void LockCountReturnsToZero()
+    {
+        Module1.lz(null, EventArgs.Empty);
+        TakeAndReleaseLock();
+    }
+
+    [Fact]
+    public void GlobalLockIsFreedWhenItsCountReturnsToZero()
+    {
+        Assert.Equal(" TrueTrue True FalseFalseFalse", RunInSecondDomain(LockCountReturnsToZero));
+    }
+}
