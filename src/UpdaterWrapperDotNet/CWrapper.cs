@@ -96,9 +96,9 @@ namespace UpdaterWrapperDotNet
                 string version = null;
                 foreach (string line in manifest.Split('\n'))
                 {
-                    int split = line.IndexOf('=');
-                    string value = split > 0 ? line.Substring(split + 1).Trim() : null;
-                    switch (split > 0 ? line.Substring(0, split).Trim() : null)
+                    string[] pair = line.Split(new[] { '=' }, 2);
+                    string value = pair.Length == 2 ? pair[1].Trim() : null;
+                    switch (pair[0].Trim())
                     {
                         case "version": version = value; break;
                         case "package": package = value; break;

@@ -81,8 +81,9 @@ public unsafe class ModuleTests
         Assert.Equal("1 fs=False ft=0 lock=False", RunInSecondDomain(ShutDownTwice));
     }
 
-    static void TakeAndReleaseLock()
+    static void LockCountReturnsToZero()
     {
+        Module1.lz(null, EventArgs.Empty);
         Module1.mo();
         Module1.mo();
         Record(" " + Module1.ms() + Module1.mt());
@@ -90,12 +91,6 @@ public unsafe class ModuleTests
         Record(" " + Module1.mn());
         Module1.mp();
         Record(" " + Module1.mn() + Module1.ms() + Module1.mt());
-    }
-
-    static void LockCountReturnsToZero()
-    {
-        Module1.lz(null, EventArgs.Empty);
-        TakeAndReleaseLock();
     }
 
     [Fact]
