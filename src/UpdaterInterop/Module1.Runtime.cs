@@ -130,16 +130,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe void mk(object value)
     {
-        ValueType handle = mi();
-        if (handle == null)
-        {
-            gm = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
-        }
-        else
-        {
-            GCHandle gch = (GCHandle)handle;
-            gch.Target = value;
-        }
+        gm = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
     [SecurityCritical]
