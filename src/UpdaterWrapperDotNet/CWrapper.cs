@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Net;
+using System.Security.Cryptography;
 using System.Windows.Forms;
 
 namespace UpdaterWrapperDotNet
@@ -31,6 +32,7 @@ namespace UpdaterWrapperDotNet
         private bool updatingDisabled;
         private Version newVersion;
         private string package;
+        private string packageHash;
         private string message;
         private string downloadedPackage;
         private Process installer;
@@ -75,7 +77,7 @@ namespace UpdaterWrapperDotNet
 
         public bool IsUpdateReadyToInstall() => downloadedPackage != null;
 
-        // Reads update.txt at UpdateUrl: key=value lines, version, package and, optionally, message.
+        // Reads update.txt at UpdateUrl: key=value lines, version, package, sha256 (the package's SHA-256 in hex) and, optionally, message.
         public void CheckServerForUpdateNow()
         {
             if (!IsUpdaterDLLLoaded || updatingDisabled)
@@ -84,6 +86,7 @@ namespace UpdaterWrapperDotNet
             }
             newVersion = null;
             package = null;
+            packageHash = null;
             message = null;
             downloadedPackage = null;
             try
@@ -102,6 +105,7 @@ namespace UpdaterWrapperDotNet
                     {
                         case "version": version = value; break;
                         case "package": package = value; break;
+                        case "sha256": packageHash = value; break;
                         case "message": message = value; break;
                     }
                 }
@@ -126,7 +130,7 @@ namespace UpdaterWrapperDotNet
         {
             string folder = Path.Combine(Path.GetTempPath(), "UpdaterWrapperDotNet");
             Directory.CreateDirectory(folder);
-            string path = Path.Combine(folder, package);
+            string path = Path.Combine(folder, Path.GetFileName(package));
             using (WebClient client = new WebClient())
             {
                 client.DownloadFile(new Uri(updateUrl, package), path);
@@ -147,7 +151,16 @@ namespace UpdaterWrapperDotNet
                 {
                     Download();
                 }
-                installer = Process.Start(new ProcessStartInfo(downloadedPackage) { UseShellExecute = false });
+                // Runs the package only when it has the SHA-256 that update.txt gives, held open so that it is not replaced before it starts.
+                using (FileStream file = new FileStream(downloadedPackage, FileMode.Open, FileAccess.Read, FileShare.Read))
+                using (SHA256 sha256 = SHA256.Create())
+                {
+                    if (!string.Equals(BitConverter.ToString(sha256.ComputeHash(file)).Replace("-", ""), packageHash, StringComparison.OrdinalIgnoreCase))
+                    {
+                        throw new InvalidDataException("The downloaded package does not match the sha256 in the update server's update.txt.");
+                    }
+                    installer = Process.Start(new ProcessStartInfo(downloadedPackage) { UseShellExecute = false });
+                }
                 Status = Installing;
             }
             catch (Exception e)

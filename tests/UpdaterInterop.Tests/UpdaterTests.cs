@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Security.Cryptography;
 using System.Threading;
 using UpdaterWrapperDotNet;
 using Xunit;
@@ -37,6 +38,14 @@ public unsafe class UpdaterTests
     internal const string sameMajor = "version=1.2.0\npackage=Setup.exe\nmessage=Version 1.2 reads faster.\n";
 
     static readonly string downloads = Path.Combine(Path.GetTempPath(), "UpdaterWrapperDotNet");
+
+    static string Sha256(string file)
+    {
+        using (SHA256 sha256 = SHA256.Create())
+        {
+            return BitConverter.ToString(sha256.ComputeHash(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file)))).Replace("-", "");
+        }
+    }
 
     [Fact]
     public void HostSettingsReachTheWrapper()
@@ -124,12 +133,19 @@ public unsafe class UpdaterTests
     }
 
     [Fact]
-    public void InstallUpdateNowRunsTheInstaller()
+    public void InstallUpdateNowRunsTheInstallerOnlyWithItsHash()
     {
         CManagedUpdater* p = CManagedUpdater.Create();
         string args = Path.Combine(downloads, "Setup.args");
         File.Delete(args);
-        using (new UpdateServer(sameMajor))
+        using (new UpdateServer("version=1.2.0\npackage=Setup.exe\nsha256=" + Sha256("UpdateServer.exe") + "\n"))
+        {
+            p->CheckServerForUpdateNow();
+        }
+        p->InstallUpdateNow();
+        Assert.False(p->IsInstallingUpdate());
+        Assert.Equal(CWrapper.Error, p->GetStatus());
+        using (new UpdateServer("version=1.2.0\npackage=releases/Setup.exe\nsha256=" + Sha256("Setup.exe") + "\n"))
         {
             p->CheckServerForUpdateNow();
         }
