@@ -19,8 +19,8 @@ static unsafe class Program
             updater->SetHWndOwner((HWND__*)main.Handle);
             fixed (char* type = "Professional", key = "PRO-1234-5678")
             {
-                ATL.h keyType = new ATL.h { m_pszData = type };
-                ATL.h activation = new ATL.h { m_pszData = key };
+                ATL.CStringT keyType = new ATL.CStringT { m_pszData = type };
+                ATL.CStringT activation = new ATL.CStringT { m_pszData = key };
                 updater->SetProductKeyType(&keyType);
                 updater->SetProductActivation(&activation);
                 updater->CheckServerForUpdateNow();

@@ -5,8 +5,8 @@ using System.Runtime.InteropServices;
 
 public unsafe struct CManagedUpdater
 {
-    internal msclr.j m_pWrapper;
-    internal l m_delegateMap;
+    internal msclr.auto_gcroot_CWrapper m_pWrapper;
+    internal gcroot_delegate_proxy_type m_delegateMap;
 
     // Forwards to the CManagedUpdater that holds it, until detached.
     internal sealed class delegate_proxy_type
@@ -33,7 +33,7 @@ public unsafe struct CManagedUpdater
         Module1.ip(&p->m_delegateMap).detach();
         Module1.ir(&p->m_delegateMap);
         Module1.iw(&p->m_pWrapper, null);
-        Module1.iv((m*)&p->m_pWrapper);
+        Module1.iv((gcroot_CWrapper*)&p->m_pWrapper);
         Module1.jg(p);
     }
 
@@ -51,11 +51,11 @@ public unsafe struct CManagedUpdater
 
     public bool IsSameMajorAvailable() { return Module1.hj(Self); }
 
-    public bool IsProductKeySet(ATL.h* strKeyType) { return Module1.hk(Self, strKeyType); }
+    public bool IsProductKeySet(ATL.CStringT* strKeyType) { return Module1.hk(Self, strKeyType); }
 
-    public void SetProductActivation(ATL.h* strKey) { Module1.hl(Self, strKey); }
+    public void SetProductActivation(ATL.CStringT* strKey) { Module1.hl(Self, strKey); }
 
-    public void SetProductKeyType(ATL.h* strKeyType) { Module1.hm(Self, strKeyType); }
+    public void SetProductKeyType(ATL.CStringT* strKeyType) { Module1.hm(Self, strKeyType); }
 
     public void SetDisableAutoUpdate(bool bDisable) { Module1.hr(Self, bDisable); }
 

@@ -1,9 +1,9 @@
-// namespace b: <CrtImplementationDetails>, the C++/CLI runtime types that Module1 uses
+// namespace CrtImplementationDetails: <CrtImplementationDetails>, the C++/CLI runtime types that Module1 uses
 
 using System;
 using System.Collections.Generic;
 
-namespace b
+namespace CrtImplementationDetails
 {
     internal enum Progress
     {
@@ -14,7 +14,7 @@ namespace b
 
     internal struct LanguageSupport
     {
-        internal al ErrorMessage;
+        internal gcroot_String ErrorMessage;
     }
 
     internal class ModuleLoadException : Exception

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
+using CrtImplementationDetails;
 
 namespace System.Runtime.CompilerServices
 {
@@ -51,7 +52,7 @@ internal partial class Module1
         lm();
         ln();
         lo();
-        b.LanguageSupport languageSupport;
+        LanguageSupport languageSupport;
         mb(&languageSupport);
         try
         {
@@ -78,33 +79,33 @@ internal partial class Module1
     }
 
     [SecurityCritical]
-    internal static unsafe void lv(b.LanguageSupport* p)
+    internal static unsafe void lv(LanguageSupport* p)
     {
         fw = AppDomain.CurrentDomain.IsDefaultAppDomain();
-        mf((al*)p, "The C++ module failed to load during vtable initialization.\n");
-        fx = b.Progress.Started;
-        fx = b.Progress.Finished;
+        mf((gcroot_String*)p, "The C++ module failed to load during vtable initialization.\n");
+        fx = Progress.Started;
+        fx = Progress.Finished;
         if (lf())
         {
             lq(p);
         }
-        mf((al*)p, "The C++ module failed to load during native initialization.\n");
-        fn = b.Progress.Started;
-        fn = b.Progress.Finished;
-        mf((al*)p, "The C++ module failed to load during process initialization.\n");
-        fz = b.Progress.Started;
+        mf((gcroot_String*)p, "The C++ module failed to load during native initialization.\n");
+        fn = Progress.Started;
+        fn = Progress.Finished;
+        mf((gcroot_String*)p, "The C++ module failed to load during process initialization.\n");
+        fz = Progress.Started;
         _initatexit_m();
         fixed (PostRawDllMain* post = &postRawDllMain)
         {
             ks(post);
         }
         jk();
-        fz = b.Progress.Finished;
+        fz = Progress.Finished;
         fs = true;
-        mf((al*)p, "The C++ module failed to load during appdomain initialization.\n");
-        fp = b.Progress.Started;
+        mf((gcroot_String*)p, "The C++ module failed to load during appdomain initialization.\n");
+        fp = Progress.Started;
         _initatexit_app_domain();
-        fp = b.Progress.Finished;
+        fp = Progress.Finished;
         fu = 1;
         lu(p);
     }

@@ -7,23 +7,24 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Runtime.ConstrainedExecution;
 using System.Security;
+using CrtImplementationDetails;
 
 internal partial class Module1
 {
     [FixedAddressValueType]
     internal static int fl;
     [FixedAddressValueType]
-    internal static b.Progress fn;
+    internal static Progress fn;
     [FixedAddressValueType]
-    internal static b.Progress fp;
+    internal static Progress fp;
     [FixedAddressValueType]
     internal static int fu;
     [FixedAddressValueType]
     internal static bool fw;
     [FixedAddressValueType]
-    internal static b.Progress fx;
+    internal static Progress fx;
     [FixedAddressValueType]
-    internal static b.Progress fz;
+    internal static Progress fz;
     [FixedAddressValueType]
     internal static unsafe void** __onexitend_app_domain;
     [FixedAddressValueType]
@@ -48,83 +49,83 @@ internal partial class Module1
     public static extern unsafe void* EncodePointer(void* _Ptr);
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool he(CManagedUpdater* p) { return iu((m*)p).IsUpdaterDLLLoaded; }
+    internal static unsafe bool he(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsUpdaterDLLLoaded; }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hf(CManagedUpdater* p) { return iu((m*)p).IsInstallingUpdate; }
+    internal static unsafe bool hf(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsInstallingUpdate; }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hg(CManagedUpdater* p) { return iu((m*)p).IsUpdateReadyToInstall(); }
+    internal static unsafe bool hg(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsUpdateReadyToInstall(); }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hh(CManagedUpdater* p) { return iu((m*)p).IsMarketingMessageReady(); }
+    internal static unsafe bool hh(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsMarketingMessageReady(); }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hi(CManagedUpdater* p) { return iu((m*)p).IsNewVersionAvailable(); }
+    internal static unsafe bool hi(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsNewVersionAvailable(); }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hj(CManagedUpdater* p) { return iu((m*)p).IsSameMajorAvailable(); }
+    internal static unsafe bool hj(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsSameMajorAvailable(); }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hk(CManagedUpdater* p, ATL.h* strKeyType)
+    internal static unsafe bool hk(CManagedUpdater* p, ATL.CStringT* strKeyType)
     {
-        string str = new string(na((ATL.ae*)strKeyType));
-        return iu((m*)p).IsProductKeySet(str);
+        string str = new string(GetString((ATL.CSimpleStringT*)strKeyType));
+        return iu((gcroot_CWrapper*)p).IsProductKeySet(str);
     }
 
-    internal static unsafe void hl(CManagedUpdater* p, ATL.h* strKey)
+    internal static unsafe void hl(CManagedUpdater* p, ATL.CStringT* strKey)
     {
-        string str = new string(na((ATL.ae*)strKey));
-        iu((m*)p).ProductActivation = str;
+        string str = new string(GetString((ATL.CSimpleStringT*)strKey));
+        iu((gcroot_CWrapper*)p).ProductActivation = str;
     }
 
-    internal static unsafe void hm(CManagedUpdater* p, ATL.h* strKeyType)
+    internal static unsafe void hm(CManagedUpdater* p, ATL.CStringT* strKeyType)
     {
-        string str = new string(na((ATL.ae*)strKeyType));
-        iu((m*)p).ProductKeyType = str;
+        string str = new string(GetString((ATL.CSimpleStringT*)strKeyType));
+        iu((gcroot_CWrapper*)p).ProductKeyType = str;
     }
 
     internal static unsafe void hr(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bDisable)
     {
-        iu((m*)p).DisableAutoUpdate = bDisable;
+        iu((gcroot_CWrapper*)p).DisableAutoUpdate = bDisable;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hs(CManagedUpdater* p) { return iu((m*)p).DisableAutoUpdate; }
+    internal static unsafe bool hs(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).DisableAutoUpdate; }
 
-    internal static unsafe int ht(CManagedUpdater* p) { return iu((m*)p).Status; }
+    internal static unsafe int ht(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).Status; }
 
-    internal static unsafe void hu(CManagedUpdater* p) { iu((m*)p).ShowNotificationWindow(); }
+    internal static unsafe void hu(CManagedUpdater* p) { iu((gcroot_CWrapper*)p).ShowNotificationWindow(); }
 
     internal static unsafe void hv(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bOnUIThreadAlready, [MarshalAs(UnmanagedType.U1)] bool bDisableDWMTransitions)
     {
-        iu((m*)p).CloseNotificationWindow(bOnUIThreadAlready, bDisableDWMTransitions);
+        iu((gcroot_CWrapper*)p).CloseNotificationWindow(bOnUIThreadAlready, bDisableDWMTransitions);
     }
 
-    internal static unsafe void hw(CManagedUpdater* p) { iu((m*)p).ShowStatusErrorWindow(); }
+    internal static unsafe void hw(CManagedUpdater* p) { iu((gcroot_CWrapper*)p).ShowStatusErrorWindow(); }
 
-    internal static unsafe void hx(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bShowSpinner) { iu((m*)p).ShowStatusPopupWindow(bShowSpinner); }
+    internal static unsafe void hx(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bShowSpinner) { iu((gcroot_CWrapper*)p).ShowStatusPopupWindow(bShowSpinner); }
 
     internal static unsafe void hy(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bDisableDWMTransitions)
     {
-        iu((m*)p).HideStatusPopupWindow(bDisableDWMTransitions);
+        iu((gcroot_CWrapper*)p).HideStatusPopupWindow(bDisableDWMTransitions);
     }
 
-    internal static unsafe void hz(CManagedUpdater* p) { iu((m*)p).DisableProductUpdating(); }
+    internal static unsafe void hz(CManagedUpdater* p) { iu((gcroot_CWrapper*)p).DisableProductUpdating(); }
 
-    internal static unsafe void ia(CManagedUpdater* p) { iu((m*)p).CheckServerForUpdateNow(); }
+    internal static unsafe void ia(CManagedUpdater* p) { iu((gcroot_CWrapper*)p).CheckServerForUpdateNow(); }
 
-    internal static unsafe void ib(CManagedUpdater* p) { iu((m*)p).InstallUpdateNow(); }
+    internal static unsafe void ib(CManagedUpdater* p) { iu((gcroot_CWrapper*)p).InstallUpdateNow(); }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ic(CManagedUpdater* p) { return iu((m*)p).IsPopupVisible(); }
+    internal static unsafe bool ic(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsPopupVisible(); }
 
-    internal static unsafe void ie(CManagedUpdater* p, HWND__* hOwner) { iu((m*)p).HWndOwner = new IntPtr(hOwner); }
+    internal static unsafe void ie(CManagedUpdater* p, HWND__* hOwner) { iu((gcroot_CWrapper*)p).HWndOwner = new IntPtr(hOwner); }
 
     internal static unsafe void ik(std.k* p) { }
 		
 	[SecuritySafeCritical]
-    internal static unsafe CManagedUpdater.delegate_proxy_type io(l* p)
+    internal static unsafe CManagedUpdater.delegate_proxy_type io(gcroot_delegate_proxy_type* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -132,7 +133,7 @@ internal partial class Module1
     }
 
 	[SecuritySafeCritical]
-    internal static unsafe CManagedUpdater.delegate_proxy_type ip(l* p)
+    internal static unsafe CManagedUpdater.delegate_proxy_type ip(gcroot_delegate_proxy_type* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -141,7 +142,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe l* iq(l* p, CManagedUpdater.delegate_proxy_type t)
+    internal static unsafe gcroot_delegate_proxy_type* iq(gcroot_delegate_proxy_type* p, CManagedUpdater.delegate_proxy_type t)
     {
 		IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -151,7 +152,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe void ir(l* p)
+    internal static unsafe void ir(gcroot_delegate_proxy_type* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -161,7 +162,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-    internal static unsafe l* it(l* p)
+    internal static unsafe gcroot_delegate_proxy_type* it(gcroot_delegate_proxy_type* p)
     {
         IntPtr hnd = GCHandle.ToIntPtr(GCHandle.Alloc(null));
         *(long*)p = hnd.ToInt64();
@@ -169,7 +170,7 @@ internal partial class Module1
     }
 
 	[SecuritySafeCritical]
-    internal static unsafe UpdaterWrapperDotNet.CWrapper iu(m* p)
+    internal static unsafe UpdaterWrapperDotNet.CWrapper iu(gcroot_CWrapper* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -178,7 +179,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe void iv(m* p)
+    internal static unsafe void iv(gcroot_CWrapper* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -186,25 +187,25 @@ internal partial class Module1
 		*(long*)p = 0L;
     }
 
-    internal static unsafe void iw(msclr.j* p, UpdaterWrapperDotNet.CWrapper _new_ptr)
+    internal static unsafe void iw(msclr.auto_gcroot_CWrapper* p, UpdaterWrapperDotNet.CWrapper _new_ptr)
     {
-        if ((object)iu((m*)p) != (object)_new_ptr)
+        if ((object)iu((gcroot_CWrapper*)p) != (object)_new_ptr)
         {
-            if ((object)iu((m*)p) != null)
+            if ((object)iu((gcroot_CWrapper*)p) != null)
             {
-                IDisposable obj = (IDisposable) iu((m*)p);
+                IDisposable obj = (IDisposable) iu((gcroot_CWrapper*)p);
                 if (obj != null)
                 {
                     obj.Dispose();
                 }
             }
-            ix((m*)p, _new_ptr);
+            ix((gcroot_CWrapper*)p, _new_ptr);
         }
     }
 
     [SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe m* ix(m* p, UpdaterWrapperDotNet.CWrapper t)
+    internal static unsafe gcroot_CWrapper* ix(gcroot_CWrapper* p, UpdaterWrapperDotNet.CWrapper t)
     {
 		IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -234,7 +235,7 @@ internal partial class Module1
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe ATL.h* mz(ATL.h* p0);
+    internal static extern unsafe ATL.CStringT* mz(ATL.CStringT* p0);
 
     [DllImport("UpdaterInteropNative")]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -291,19 +292,19 @@ internal partial class Module1
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe char* na(ATL.ae* p0);
+    internal static extern unsafe char* GetString(ATL.CSimpleStringT* p0);
 
     [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void nb(ATL.h* p0);
+    internal static extern unsafe void nb(ATL.CStringT* p0);
 
     [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe ATL.ae* nc(ATL.ae* p0, ATL.IAtlStringMgr* p1);
+    internal static extern unsafe ATL.CSimpleStringT* nc(ATL.CSimpleStringT* p0, ATL.IAtlStringMgr* p1);
 
     [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
@@ -315,7 +316,7 @@ internal partial class Module1
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void nd(ATL.ae* p0);
+    internal static extern unsafe void nd(ATL.CSimpleStringT* p0);
 
     [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
@@ -327,13 +328,13 @@ internal partial class Module1
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe ATL.h* ne(ATL.h* p0, char* p1);
+    internal static extern unsafe ATL.CStringT* ne(ATL.CStringT* p0, char* p1);
 
     [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe ATL.h* mz(ATL.h* p0, char* p1);
+    internal static extern unsafe ATL.CStringT* mz(ATL.CStringT* p0, char* p1);
 
     [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
@@ -509,22 +510,22 @@ internal partial class Module1
 
     internal static void lk() { fw = false; }
 
-    internal static void ll() { fx = b.Progress.NotStarted; }
+    internal static void ll() { fx = Progress.NotStarted; }
 
-    internal static void lm() { fn = b.Progress.NotStarted; }
+    internal static void lm() { fn = Progress.NotStarted; }
 
-    internal static void ln() { fz = b.Progress.NotStarted; }
+    internal static void ln() { fz = Progress.NotStarted; }
 
-    internal static void lo() { fp = b.Progress.NotStarted; }
+    internal static void lo() { fp = Progress.NotStarted; }
     
 	[SecuritySafeCritical]
-    internal static unsafe void lq(b.LanguageSupport* p) { mf((al*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n"); lh(); }
+    internal static unsafe void lq(LanguageSupport* p) { mf((gcroot_String*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n"); lh(); }
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe void lu(b.LanguageSupport* p)
+    internal static unsafe void lu(LanguageSupport* p)
     {
-        mf((al*)p, "The C++ module failed to load during registration for the unload events.\n");
+        mf((gcroot_String*)p, "The C++ module failed to load during registration for the unload events.\n");
         ky(lz);
     }
 
@@ -569,7 +570,7 @@ internal partial class Module1
 	[SecurityCritical]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
-    internal static unsafe void ma(b.LanguageSupport* p, Exception innerException)
+    internal static unsafe void ma(LanguageSupport* p, Exception innerException)
     {
         try
         {
@@ -591,24 +592,24 @@ internal partial class Module1
     }
 
 	[SecurityCritical]
-    internal static unsafe b.LanguageSupport* mb(b.LanguageSupport* p) { mh((al*)p); return p; }
+    internal static unsafe LanguageSupport* mb(LanguageSupport* p) { mh((gcroot_String*)p); return p; }
 
 	[SecurityCritical]
-    internal static unsafe void mc(b.LanguageSupport* p)
+    internal static unsafe void mc(LanguageSupport* p)
     {
-        mg((al*)p);
+        mg((gcroot_String*)p);
     }
 
     [SecurityCritical]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
-    internal static unsafe void md(b.LanguageSupport* p)
+    internal static unsafe void md(LanguageSupport* p)
     {
         bool flag = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            mf((al*)p, "The C++ module failed to load.\n");
+            mf((gcroot_String*)p, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
@@ -626,7 +627,7 @@ internal partial class Module1
             {
                 ma(p, innerException);
             }
-            kx(me((al*)p), innerException);
+            kx(me((gcroot_String*)p), innerException);
         }
         catch
         {
@@ -634,12 +635,12 @@ internal partial class Module1
             {
                 ma(p, null);
             }
-            kx(me((al*)p), null);
+            kx(me((gcroot_String*)p), null);
         }
     }
 
     [SecuritySafeCritical]
-    internal static unsafe string me(al* p)
+    internal static unsafe string me(gcroot_String* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -648,7 +649,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe al* mf(al* p, string t)
+    internal static unsafe gcroot_String* mf(gcroot_String* p, string t)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -658,7 +659,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe void mg(al* p)
+    internal static unsafe void mg(gcroot_String* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -668,7 +669,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-    internal static unsafe al* mh(al* p)
+    internal static unsafe gcroot_String* mh(gcroot_String* p)
     {
         IntPtr hnd = GCHandle.ToIntPtr(GCHandle.Alloc(null));
         *(long*)p = hnd.ToInt64();
@@ -805,7 +806,7 @@ internal partial class Module1
     }
 
 	[DebuggerStepThrough]
-    internal static ModuleHandle mw() { return typeof(b.ThisModule).Module.ModuleHandle; }
+    internal static ModuleHandle mw() { return typeof(ThisModule).Module.ModuleHandle; }
 
     [SecurityCritical]
 	[DebuggerStepThrough]
@@ -820,7 +821,7 @@ internal partial class Module1
     internal static void kw(Exception innerException,
                                  Exception nestedException)
     {
-        throw new b.ModuleLoadExceptionHandlerException(
+        throw new ModuleLoadExceptionHandlerException(
             "A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n",
             innerException,
             nestedException);
@@ -828,16 +829,16 @@ internal partial class Module1
 
     internal static void kx(string errorMessage)
     {
-        throw new b.ModuleLoadException(errorMessage);
+        throw new ModuleLoadException(errorMessage);
     }
 
     internal static void kx(string errorMessage, Exception innerException)
     {
-        throw new b.ModuleLoadException(errorMessage, innerException);
+        throw new ModuleLoadException(errorMessage, innerException);
     }
 
     internal static void ky(EventHandler handler)
     {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 }

@@ -8,27 +8,27 @@ internal enum __scrt_native_startup_state
 }
 
 // gcroot<UpdaterWrapperDotNet::CWrapper>
-internal struct m { internal long _handle; }
+internal struct gcroot_CWrapper { internal long _handle; }
 
 // gcroot<CManagedUpdater::delegate_proxy_type>
-internal struct l { internal long _handle; }
+internal struct gcroot_delegate_proxy_type { internal long _handle; }
 
 // gcroot<System::String>
-internal struct al { internal long _handle; }
+internal struct gcroot_String { internal long _handle; }
 
 namespace msclr
 {
     // auto_gcroot<UpdaterWrapperDotNet::CWrapper>
-    internal struct j { internal m m_ptr; }
+    internal struct auto_gcroot_CWrapper { internal gcroot_CWrapper m_ptr; }
 }
 
 namespace ATL
 {
     // CStringT: a CSimpleStringT
-    public unsafe struct h { public char* m_pszData; }
+    public unsafe struct CStringT { public char* m_pszData; }
 
     // CSimpleStringT
-    public unsafe struct ae { public char* m_pszData; }
+    public unsafe struct CSimpleStringT { public char* m_pszData; }
 
     internal struct IAtlStringMgr { }
 

@@ -8,7 +8,7 @@
 typedef struct { void *m_pszData; } CSimpleStringT;
 
 /* CSimpleStringT::GetString */
-void *na(CSimpleStringT *p) { return p->m_pszData; }
+void *GetString(CSimpleStringT *p) { return p->m_pszData; }
 
 void *new(unsigned long size) { return malloc(size); }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using CrtImplementationDetails;
 using Xunit;
 
 // Module start-up and shut-down; a test that shuts the module down does it in a second AppDomain.
@@ -40,10 +41,10 @@ public unsafe class ModuleTests
     {
         LoadModule();
         Assert.Equal(1, Module1.fu);
-        Assert.Equal(b.Progress.Finished, Module1.fx);
-        Assert.Equal(b.Progress.Finished, Module1.fn);
-        Assert.Equal(b.Progress.Finished, Module1.fz);
-        Assert.Equal(b.Progress.Finished, Module1.fp);
+        Assert.Equal(Progress.Finished, Module1.fx);
+        Assert.Equal(Progress.Finished, Module1.fn);
+        Assert.Equal(Progress.Finished, Module1.fz);
+        Assert.Equal(Progress.Finished, Module1.fp);
         Assert.True(Module1.fs);
         Assert.True(Module1.fq);
         Assert.True(Module1.gk != null);

@@ -53,9 +53,9 @@ public unsafe class UpdaterTests
         CManagedUpdater* p = CManagedUpdater.Create();
         fixed (char* type = "Professional", other = "Home", key = "PRO-1234")
         {
-            ATL.h keyType = new ATL.h { m_pszData = type };
-            ATL.h otherType = new ATL.h { m_pszData = other };
-            ATL.h activation = new ATL.h { m_pszData = key };
+            ATL.CStringT keyType = new ATL.CStringT { m_pszData = type };
+            ATL.CStringT otherType = new ATL.CStringT { m_pszData = other };
+            ATL.CStringT activation = new ATL.CStringT { m_pszData = key };
             p->SetProductKeyType(&keyType);
             Assert.False(p->IsProductKeySet(&keyType));
             p->SetProductActivation(&activation);
