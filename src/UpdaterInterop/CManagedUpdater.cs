@@ -20,66 +20,66 @@ public unsafe struct CManagedUpdater
 
     public static CManagedUpdater* Create()
     {
-        CManagedUpdater* p = (CManagedUpdater*)Module1.jh((ulong)sizeof(CManagedUpdater));
+        CManagedUpdater* p = (CManagedUpdater*)Module1.operator_new((ulong)sizeof(CManagedUpdater));
         *(long*)&p->m_pWrapper = GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToInt64();
-        Module1.iw(&p->m_pWrapper, new UpdaterWrapperDotNet.CWrapper());
-        Module1.it(&p->m_delegateMap);
-        Module1.iq(&p->m_delegateMap, new delegate_proxy_type(p));
+        Module1.ResetWrapper(&p->m_pWrapper, new UpdaterWrapperDotNet.CWrapper());
+        Module1.AllocDelegateProxy(&p->m_delegateMap);
+        Module1.SetDelegateProxy(&p->m_delegateMap, new delegate_proxy_type(p));
         return p;
     }
 
     public static void Destroy(CManagedUpdater* p)
     {
-        Module1.ip(&p->m_delegateMap).detach();
-        Module1.ir(&p->m_delegateMap);
-        Module1.iw(&p->m_pWrapper, null);
-        Module1.iv((gcroot_CWrapper*)&p->m_pWrapper);
-        Module1.jg(p);
+        Module1.GetDelegateProxy(&p->m_delegateMap).detach();
+        Module1.FreeDelegateProxy(&p->m_delegateMap);
+        Module1.ResetWrapper(&p->m_pWrapper, null);
+        Module1.FreeWrapper((gcroot_CWrapper*)&p->m_pWrapper);
+        Module1.operator_delete(p);
     }
 
     private CManagedUpdater* Self { get { fixed (CManagedUpdater* p = &this) { return p; } } }
 
-    public bool IsUpdaterDLLLoaded() { return Module1.he(Self); }
+    public bool IsUpdaterDLLLoaded() { return Module1.IsUpdaterDLLLoaded(Self); }
 
-    public bool IsInstallingUpdate() { return Module1.hf(Self); }
+    public bool IsInstallingUpdate() { return Module1.IsInstallingUpdate(Self); }
 
-    public bool IsUpdateReadyToInstall() { return Module1.hg(Self); }
+    public bool IsUpdateReadyToInstall() { return Module1.IsUpdateReadyToInstall(Self); }
 
-    public bool IsMarketingMessageReady() { return Module1.hh(Self); }
+    public bool IsMarketingMessageReady() { return Module1.IsMarketingMessageReady(Self); }
 
-    public bool IsNewVersionAvailable() { return Module1.hi(Self); }
+    public bool IsNewVersionAvailable() { return Module1.IsNewVersionAvailable(Self); }
 
-    public bool IsSameMajorAvailable() { return Module1.hj(Self); }
+    public bool IsSameMajorAvailable() { return Module1.IsSameMajorAvailable(Self); }
 
-    public bool IsProductKeySet(ATL.CStringT* strKeyType) { return Module1.hk(Self, strKeyType); }
+    public bool IsProductKeySet(ATL.CStringT* strKeyType) { return Module1.IsProductKeySet(Self, strKeyType); }
 
-    public void SetProductActivation(ATL.CStringT* strKey) { Module1.hl(Self, strKey); }
+    public void SetProductActivation(ATL.CStringT* strKey) { Module1.SetProductActivation(Self, strKey); }
 
-    public void SetProductKeyType(ATL.CStringT* strKeyType) { Module1.hm(Self, strKeyType); }
+    public void SetProductKeyType(ATL.CStringT* strKeyType) { Module1.SetProductKeyType(Self, strKeyType); }
 
-    public void SetDisableAutoUpdate(bool bDisable) { Module1.hr(Self, bDisable); }
+    public void SetDisableAutoUpdate(bool bDisable) { Module1.SetDisableAutoUpdate(Self, bDisable); }
 
-    public bool GetDisableAutoUpdate() { return Module1.hs(Self); }
+    public bool GetDisableAutoUpdate() { return Module1.GetDisableAutoUpdate(Self); }
 
-    public int GetStatus() { return Module1.ht(Self); }
+    public int GetStatus() { return Module1.GetStatus(Self); }
 
-    public void ShowNotificationWindow() { Module1.hu(Self); }
+    public void ShowNotificationWindow() { Module1.ShowNotificationWindow(Self); }
 
-    public void CloseNotificationWindow(bool bOnUIThreadAlready, bool bDisableDWMTransitions) { Module1.hv(Self, bOnUIThreadAlready, bDisableDWMTransitions); }
+    public void CloseNotificationWindow(bool bOnUIThreadAlready, bool bDisableDWMTransitions) { Module1.CloseNotificationWindow(Self, bOnUIThreadAlready, bDisableDWMTransitions); }
 
-    public void ShowStatusErrorWindow() { Module1.hw(Self); }
+    public void ShowStatusErrorWindow() { Module1.ShowStatusErrorWindow(Self); }
 
-    public void ShowStatusPopupWindow(bool bShowSpinner) { Module1.hx(Self, bShowSpinner); }
+    public void ShowStatusPopupWindow(bool bShowSpinner) { Module1.ShowStatusPopupWindow(Self, bShowSpinner); }
 
-    public void HideStatusPopupWindow(bool bDisableDWMTransitions) { Module1.hy(Self, bDisableDWMTransitions); }
+    public void HideStatusPopupWindow(bool bDisableDWMTransitions) { Module1.HideStatusPopupWindow(Self, bDisableDWMTransitions); }
 
-    public void DisableProductUpdating() { Module1.hz(Self); }
+    public void DisableProductUpdating() { Module1.DisableProductUpdating(Self); }
 
-    public void CheckServerForUpdateNow() { Module1.ia(Self); }
+    public void CheckServerForUpdateNow() { Module1.CheckServerForUpdateNow(Self); }
 
-    public void InstallUpdateNow() { Module1.ib(Self); }
+    public void InstallUpdateNow() { Module1.InstallUpdateNow(Self); }
 
-    public bool IsPopupVisible() { return Module1.ic(Self); }
+    public bool IsPopupVisible() { return Module1.IsPopupVisible(Self); }
 
-    public void SetHWndOwner(HWND__* hOwner) { Module1.ie(Self, hOwner); }
+    public void SetHWndOwner(HWND__* hOwner) { Module1.SetHWndOwner(Self, hOwner); }
 }

@@ -82,17 +82,17 @@ internal partial class Module1
     internal static unsafe void lv(LanguageSupport* p)
     {
         fw = AppDomain.CurrentDomain.IsDefaultAppDomain();
-        mf((gcroot_String*)p, "The C++ module failed to load during vtable initialization.\n");
+        SetErrorMessage((gcroot_String*)p, "The C++ module failed to load during vtable initialization.\n");
         fx = Progress.Started;
         fx = Progress.Finished;
         if (lf())
         {
             lq(p);
         }
-        mf((gcroot_String*)p, "The C++ module failed to load during native initialization.\n");
+        SetErrorMessage((gcroot_String*)p, "The C++ module failed to load during native initialization.\n");
         fn = Progress.Started;
         fn = Progress.Finished;
-        mf((gcroot_String*)p, "The C++ module failed to load during process initialization.\n");
+        SetErrorMessage((gcroot_String*)p, "The C++ module failed to load during process initialization.\n");
         fz = Progress.Started;
         _initatexit_m();
         fixed (PostRawDllMain* post = &postRawDllMain)
@@ -102,7 +102,7 @@ internal partial class Module1
         jk();
         fz = Progress.Finished;
         fs = true;
-        mf((gcroot_String*)p, "The C++ module failed to load during appdomain initialization.\n");
+        SetErrorMessage((gcroot_String*)p, "The C++ module failed to load during appdomain initialization.\n");
         fp = Progress.Started;
         _initatexit_app_domain();
         fp = Progress.Finished;

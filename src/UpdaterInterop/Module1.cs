@@ -49,83 +49,83 @@ internal partial class Module1
     public static extern unsafe void* EncodePointer(void* _Ptr);
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool he(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsUpdaterDLLLoaded; }
+    internal static unsafe bool IsUpdaterDLLLoaded(CManagedUpdater* p) { return GetWrapper((gcroot_CWrapper*)p).IsUpdaterDLLLoaded; }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hf(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsInstallingUpdate; }
+    internal static unsafe bool IsInstallingUpdate(CManagedUpdater* p) { return GetWrapper((gcroot_CWrapper*)p).IsInstallingUpdate; }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hg(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsUpdateReadyToInstall(); }
+    internal static unsafe bool IsUpdateReadyToInstall(CManagedUpdater* p) { return GetWrapper((gcroot_CWrapper*)p).IsUpdateReadyToInstall(); }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hh(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsMarketingMessageReady(); }
+    internal static unsafe bool IsMarketingMessageReady(CManagedUpdater* p) { return GetWrapper((gcroot_CWrapper*)p).IsMarketingMessageReady(); }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hi(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsNewVersionAvailable(); }
+    internal static unsafe bool IsNewVersionAvailable(CManagedUpdater* p) { return GetWrapper((gcroot_CWrapper*)p).IsNewVersionAvailable(); }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hj(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsSameMajorAvailable(); }
+    internal static unsafe bool IsSameMajorAvailable(CManagedUpdater* p) { return GetWrapper((gcroot_CWrapper*)p).IsSameMajorAvailable(); }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hk(CManagedUpdater* p, ATL.CStringT* strKeyType)
+    internal static unsafe bool IsProductKeySet(CManagedUpdater* p, ATL.CStringT* strKeyType)
     {
         string str = new string(GetString((ATL.CSimpleStringT*)strKeyType));
-        return iu((gcroot_CWrapper*)p).IsProductKeySet(str);
+        return GetWrapper((gcroot_CWrapper*)p).IsProductKeySet(str);
     }
 
-    internal static unsafe void hl(CManagedUpdater* p, ATL.CStringT* strKey)
+    internal static unsafe void SetProductActivation(CManagedUpdater* p, ATL.CStringT* strKey)
     {
         string str = new string(GetString((ATL.CSimpleStringT*)strKey));
-        iu((gcroot_CWrapper*)p).ProductActivation = str;
+        GetWrapper((gcroot_CWrapper*)p).ProductActivation = str;
     }
 
-    internal static unsafe void hm(CManagedUpdater* p, ATL.CStringT* strKeyType)
+    internal static unsafe void SetProductKeyType(CManagedUpdater* p, ATL.CStringT* strKeyType)
     {
         string str = new string(GetString((ATL.CSimpleStringT*)strKeyType));
-        iu((gcroot_CWrapper*)p).ProductKeyType = str;
+        GetWrapper((gcroot_CWrapper*)p).ProductKeyType = str;
     }
 
-    internal static unsafe void hr(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bDisable)
+    internal static unsafe void SetDisableAutoUpdate(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bDisable)
     {
-        iu((gcroot_CWrapper*)p).DisableAutoUpdate = bDisable;
+        GetWrapper((gcroot_CWrapper*)p).DisableAutoUpdate = bDisable;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool hs(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).DisableAutoUpdate; }
+    internal static unsafe bool GetDisableAutoUpdate(CManagedUpdater* p) { return GetWrapper((gcroot_CWrapper*)p).DisableAutoUpdate; }
 
-    internal static unsafe int ht(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).Status; }
+    internal static unsafe int GetStatus(CManagedUpdater* p) { return GetWrapper((gcroot_CWrapper*)p).Status; }
 
-    internal static unsafe void hu(CManagedUpdater* p) { iu((gcroot_CWrapper*)p).ShowNotificationWindow(); }
+    internal static unsafe void ShowNotificationWindow(CManagedUpdater* p) { GetWrapper((gcroot_CWrapper*)p).ShowNotificationWindow(); }
 
-    internal static unsafe void hv(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bOnUIThreadAlready, [MarshalAs(UnmanagedType.U1)] bool bDisableDWMTransitions)
+    internal static unsafe void CloseNotificationWindow(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bOnUIThreadAlready, [MarshalAs(UnmanagedType.U1)] bool bDisableDWMTransitions)
     {
-        iu((gcroot_CWrapper*)p).CloseNotificationWindow(bOnUIThreadAlready, bDisableDWMTransitions);
+        GetWrapper((gcroot_CWrapper*)p).CloseNotificationWindow(bOnUIThreadAlready, bDisableDWMTransitions);
     }
 
-    internal static unsafe void hw(CManagedUpdater* p) { iu((gcroot_CWrapper*)p).ShowStatusErrorWindow(); }
+    internal static unsafe void ShowStatusErrorWindow(CManagedUpdater* p) { GetWrapper((gcroot_CWrapper*)p).ShowStatusErrorWindow(); }
 
-    internal static unsafe void hx(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bShowSpinner) { iu((gcroot_CWrapper*)p).ShowStatusPopupWindow(bShowSpinner); }
+    internal static unsafe void ShowStatusPopupWindow(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bShowSpinner) { GetWrapper((gcroot_CWrapper*)p).ShowStatusPopupWindow(bShowSpinner); }
 
-    internal static unsafe void hy(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bDisableDWMTransitions)
+    internal static unsafe void HideStatusPopupWindow(CManagedUpdater* p, [MarshalAs(UnmanagedType.U1)] bool bDisableDWMTransitions)
     {
-        iu((gcroot_CWrapper*)p).HideStatusPopupWindow(bDisableDWMTransitions);
+        GetWrapper((gcroot_CWrapper*)p).HideStatusPopupWindow(bDisableDWMTransitions);
     }
 
-    internal static unsafe void hz(CManagedUpdater* p) { iu((gcroot_CWrapper*)p).DisableProductUpdating(); }
+    internal static unsafe void DisableProductUpdating(CManagedUpdater* p) { GetWrapper((gcroot_CWrapper*)p).DisableProductUpdating(); }
 
-    internal static unsafe void ia(CManagedUpdater* p) { iu((gcroot_CWrapper*)p).CheckServerForUpdateNow(); }
+    internal static unsafe void CheckServerForUpdateNow(CManagedUpdater* p) { GetWrapper((gcroot_CWrapper*)p).CheckServerForUpdateNow(); }
 
-    internal static unsafe void ib(CManagedUpdater* p) { iu((gcroot_CWrapper*)p).InstallUpdateNow(); }
+    internal static unsafe void InstallUpdateNow(CManagedUpdater* p) { GetWrapper((gcroot_CWrapper*)p).InstallUpdateNow(); }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ic(CManagedUpdater* p) { return iu((gcroot_CWrapper*)p).IsPopupVisible(); }
+    internal static unsafe bool IsPopupVisible(CManagedUpdater* p) { return GetWrapper((gcroot_CWrapper*)p).IsPopupVisible(); }
 
-    internal static unsafe void ie(CManagedUpdater* p, HWND__* hOwner) { iu((gcroot_CWrapper*)p).HWndOwner = new IntPtr(hOwner); }
+    internal static unsafe void SetHWndOwner(CManagedUpdater* p, HWND__* hOwner) { GetWrapper((gcroot_CWrapper*)p).HWndOwner = new IntPtr(hOwner); }
 
     internal static unsafe void ik(std.k* p) { }
 		
 	[SecuritySafeCritical]
-    internal static unsafe CManagedUpdater.delegate_proxy_type io(gcroot_delegate_proxy_type* p)
+    internal static unsafe CManagedUpdater.delegate_proxy_type ToDelegateProxy(gcroot_delegate_proxy_type* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -133,7 +133,7 @@ internal partial class Module1
     }
 
 	[SecuritySafeCritical]
-    internal static unsafe CManagedUpdater.delegate_proxy_type ip(gcroot_delegate_proxy_type* p)
+    internal static unsafe CManagedUpdater.delegate_proxy_type GetDelegateProxy(gcroot_delegate_proxy_type* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -142,7 +142,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe gcroot_delegate_proxy_type* iq(gcroot_delegate_proxy_type* p, CManagedUpdater.delegate_proxy_type t)
+    internal static unsafe gcroot_delegate_proxy_type* SetDelegateProxy(gcroot_delegate_proxy_type* p, CManagedUpdater.delegate_proxy_type t)
     {
 		IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -152,7 +152,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe void ir(gcroot_delegate_proxy_type* p)
+    internal static unsafe void FreeDelegateProxy(gcroot_delegate_proxy_type* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -162,7 +162,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-    internal static unsafe gcroot_delegate_proxy_type* it(gcroot_delegate_proxy_type* p)
+    internal static unsafe gcroot_delegate_proxy_type* AllocDelegateProxy(gcroot_delegate_proxy_type* p)
     {
         IntPtr hnd = GCHandle.ToIntPtr(GCHandle.Alloc(null));
         *(long*)p = hnd.ToInt64();
@@ -170,7 +170,7 @@ internal partial class Module1
     }
 
 	[SecuritySafeCritical]
-    internal static unsafe UpdaterWrapperDotNet.CWrapper iu(gcroot_CWrapper* p)
+    internal static unsafe UpdaterWrapperDotNet.CWrapper GetWrapper(gcroot_CWrapper* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -179,7 +179,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe void iv(gcroot_CWrapper* p)
+    internal static unsafe void FreeWrapper(gcroot_CWrapper* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -187,25 +187,25 @@ internal partial class Module1
 		*(long*)p = 0L;
     }
 
-    internal static unsafe void iw(msclr.auto_gcroot_CWrapper* p, UpdaterWrapperDotNet.CWrapper _new_ptr)
+    internal static unsafe void ResetWrapper(msclr.auto_gcroot_CWrapper* p, UpdaterWrapperDotNet.CWrapper _new_ptr)
     {
-        if ((object)iu((gcroot_CWrapper*)p) != (object)_new_ptr)
+        if ((object)GetWrapper((gcroot_CWrapper*)p) != (object)_new_ptr)
         {
-            if ((object)iu((gcroot_CWrapper*)p) != null)
+            if ((object)GetWrapper((gcroot_CWrapper*)p) != null)
             {
-                IDisposable obj = (IDisposable) iu((gcroot_CWrapper*)p);
+                IDisposable obj = (IDisposable) GetWrapper((gcroot_CWrapper*)p);
                 if (obj != null)
                 {
                     obj.Dispose();
                 }
             }
-            ix((gcroot_CWrapper*)p, _new_ptr);
+            SetWrapper((gcroot_CWrapper*)p, _new_ptr);
         }
     }
 
     [SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe gcroot_CWrapper* ix(gcroot_CWrapper* p, UpdaterWrapperDotNet.CWrapper t)
+    internal static unsafe gcroot_CWrapper* SetWrapper(gcroot_CWrapper* p, UpdaterWrapperDotNet.CWrapper t)
     {
 		IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -221,9 +221,9 @@ internal partial class Module1
 
     internal static unsafe void je(CObject* p, CDumpContext* dc) { }
 
-    internal static unsafe void jg(void* p) { delete(p); }
+    internal static unsafe void operator_delete(void* p) { delete(p); }
 
-    internal static unsafe void* jh(ulong nSize) { return @new(nSize); }
+    internal static unsafe void* operator_new(ulong nSize) { return @new(nSize); }
 
     [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
@@ -519,13 +519,13 @@ internal partial class Module1
     internal static void lo() { fp = Progress.NotStarted; }
     
 	[SecuritySafeCritical]
-    internal static unsafe void lq(LanguageSupport* p) { mf((gcroot_String*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n"); lh(); }
+    internal static unsafe void lq(LanguageSupport* p) { SetErrorMessage((gcroot_String*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n"); lh(); }
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
     internal static unsafe void lu(LanguageSupport* p)
     {
-        mf((gcroot_String*)p, "The C++ module failed to load during registration for the unload events.\n");
+        SetErrorMessage((gcroot_String*)p, "The C++ module failed to load during registration for the unload events.\n");
         ky(lz);
     }
 
@@ -592,12 +592,12 @@ internal partial class Module1
     }
 
 	[SecurityCritical]
-    internal static unsafe LanguageSupport* mb(LanguageSupport* p) { mh((gcroot_String*)p); return p; }
+    internal static unsafe LanguageSupport* mb(LanguageSupport* p) { AllocErrorMessage((gcroot_String*)p); return p; }
 
 	[SecurityCritical]
     internal static unsafe void mc(LanguageSupport* p)
     {
-        mg((gcroot_String*)p);
+        FreeErrorMessage((gcroot_String*)p);
     }
 
     [SecurityCritical]
@@ -609,7 +609,7 @@ internal partial class Module1
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            mf((gcroot_String*)p, "The C++ module failed to load.\n");
+            SetErrorMessage((gcroot_String*)p, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
@@ -627,7 +627,7 @@ internal partial class Module1
             {
                 ma(p, innerException);
             }
-            kx(me((gcroot_String*)p), innerException);
+            kx(GetErrorMessage((gcroot_String*)p), innerException);
         }
         catch
         {
@@ -635,12 +635,12 @@ internal partial class Module1
             {
                 ma(p, null);
             }
-            kx(me((gcroot_String*)p), null);
+            kx(GetErrorMessage((gcroot_String*)p), null);
         }
     }
 
     [SecuritySafeCritical]
-    internal static unsafe string me(gcroot_String* p)
+    internal static unsafe string GetErrorMessage(gcroot_String* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -649,7 +649,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe gcroot_String* mf(gcroot_String* p, string t)
+    internal static unsafe gcroot_String* SetErrorMessage(gcroot_String* p, string t)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -659,7 +659,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe void mg(gcroot_String* p)
+    internal static unsafe void FreeErrorMessage(gcroot_String* p)
     {
         IntPtr hnd = new IntPtr(*(long*)p);
 		GCHandle gch = (GCHandle) hnd;
@@ -669,7 +669,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-    internal static unsafe gcroot_String* mh(gcroot_String* p)
+    internal static unsafe gcroot_String* AllocErrorMessage(gcroot_String* p)
     {
         IntPtr hnd = GCHandle.ToIntPtr(GCHandle.Alloc(null));
         *(long*)p = hnd.ToInt64();

@@ -15,7 +15,7 @@ public unsafe class WindowTests
     public void PopupShowsAndHidesAndDestroyClosesIt()
     {
         CManagedUpdater* p = CManagedUpdater.Create();
-        CWrapper wrapper = Module1.iu((gcroot_CWrapper*)p);
+        CWrapper wrapper = Module1.GetWrapper((gcroot_CWrapper*)p);
         p->ShowStatusPopupWindow(true);
         Assert.True(p->IsPopupVisible());
         Form popup = OpenWindow("Update status");
@@ -63,7 +63,7 @@ public unsafe class WindowTests
         CManagedUpdater* p = CManagedUpdater.Create();
         p->CheckServerForUpdateNow();
         p->ShowStatusErrorWindow();
-        string error = Module1.iu((gcroot_CWrapper*)p).LastError;
+        string error = Module1.GetWrapper((gcroot_CWrapper*)p).LastError;
         Assert.False(string.IsNullOrEmpty(error));
         Assert.Equal(error, TextOf(OpenWindow("Update error")));
         CManagedUpdater.Destroy(p);
