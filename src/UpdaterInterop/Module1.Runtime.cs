@@ -18,15 +18,15 @@ namespace System.Runtime.CompilerServices
 internal partial class Module1
 {
     [FixedAddressValueType]
-    internal static bool fs;
+    internal static bool DefaultDomainInitializedPerProcess;
     [FixedAddressValueType]
-    internal static bool fy;
+    internal static bool DefaultDomainInitializedNative;
     [FixedAddressValueType]
-    internal static bool fv;
+    internal static bool InitializedNativeFromCCTOR;
     [FixedAddressValueType]
-    internal static bool fq;
+    internal static bool DefaultDomainEntered;
     [FixedAddressValueType]
-    internal static int ft;
+    internal static int AllDomainsCount;
     [FixedAddressValueType]
     internal static unsafe void* gk;
     [FixedAddressValueType]
@@ -45,77 +45,77 @@ internal partial class Module1
     [SecurityCritical]
     internal static unsafe void cctor()
     {
-        li();
-        lj();
-        lk();
-        ll();
-        lm();
-        ln();
-        lo();
+        ResetInitialized();
+        ResetUninitialized();
+        ResetIsDefaultDomain();
+        ResetInitializedVtables();
+        ResetInitializedNative();
+        ResetInitializedPerProcess();
+        ResetInitializedPerAppDomain();
         LanguageSupport languageSupport;
-        mb(&languageSupport);
+        ConstructLanguageSupport(&languageSupport);
         try
         {
-            md(&languageSupport);
+            Initialize(&languageSupport);
         }
         finally
         {
-            mc(&languageSupport);
+            DestructLanguageSupport(&languageSupport);
         }
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool ld() { return true; }
+    internal static bool DefaultDomainHasPerProcess() { return true; }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool le() { return false; }
+    internal static bool DefaultDomainHasNative() { return false; }
 
     [SecurityCritical]
-    internal static unsafe void lh()
+    internal static unsafe void DefaultDomainInitialize()
     {
-        int token = typeof(Module1).GetMethod("lc", BindingFlags.NonPublic | BindingFlags.Static).MetadataToken;
-        ((delegate*<void*, int>)mx((delegate*<void*>)token))(null);
-        fq = true;
+        int token = typeof(Module1).GetMethod(nameof(DefaultDomainDoNothing), BindingFlags.NonPublic | BindingFlags.Static).MetadataToken;
+        ((delegate*<void*, int>)ResolveMethod((delegate*<void*>)token))(null);
+        DefaultDomainEntered = true;
     }
 
     [SecurityCritical]
-    internal static unsafe void lv(LanguageSupport* p)
+    internal static unsafe void _Initialize(LanguageSupport* p)
     {
-        fw = AppDomain.CurrentDomain.IsDefaultAppDomain();
+        IsDefaultDomain = AppDomain.CurrentDomain.IsDefaultAppDomain();
         SetErrorMessage((gcroot_String*)p, "The C++ module failed to load during vtable initialization.\n");
-        fx = Progress.Started;
-        fx = Progress.Finished;
-        if (lf())
+        InitializedVtables = Progress.Started;
+        InitializedVtables = Progress.Finished;
+        if (DefaultDomainNeedsInitialization())
         {
-            lq(p);
+            InitializeDefaultAppDomain(p);
         }
         SetErrorMessage((gcroot_String*)p, "The C++ module failed to load during native initialization.\n");
-        fn = Progress.Started;
-        fn = Progress.Finished;
+        InitializedNative = Progress.Started;
+        InitializedNative = Progress.Finished;
         SetErrorMessage((gcroot_String*)p, "The C++ module failed to load during process initialization.\n");
-        fz = Progress.Started;
+        InitializedPerProcess = Progress.Started;
         _initatexit_m();
         fixed (PostRawDllMain* post = &postRawDllMain)
         {
-            ks(post);
+            ConstructPostRawDllMain(post);
         }
-        jk();
-        fz = Progress.Finished;
-        fs = true;
+        RegisterPostRawDllMainDestructor();
+        InitializedPerProcess = Progress.Finished;
+        DefaultDomainInitializedPerProcess = true;
         SetErrorMessage((gcroot_String*)p, "The C++ module failed to load during appdomain initialization.\n");
-        fp = Progress.Started;
+        InitializedPerAppDomain = Progress.Started;
         _initatexit_app_domain();
-        fp = Progress.Finished;
-        fu = 1;
-        lu(p);
+        InitializedPerAppDomain = Progress.Finished;
+        Initialized = 1;
+        InitializeUninitializer(p);
     }
 
     [SecurityCritical]
-    internal static unsafe void ly()
+    internal static unsafe void UninitializeDefaultDomain()
     {
-        if (lg())
+        if (DefaultDomainNeedsUninitialization())
         {
-            lx(null);
+            _UninitializeDefaultDomain(null);
         }
     }
 
@@ -146,7 +146,7 @@ internal partial class Module1
         }
     }
 
-    internal static void jl() { ku(); }
+    internal static void DestructPostRawDllMainAtExit() { DestructPostRawDllMain(); }
 
     [SecurityCritical]
     internal static unsafe int _atexit_m(delegate*<void> func)

@@ -12,19 +12,19 @@ using CrtImplementationDetails;
 internal partial class Module1
 {
     [FixedAddressValueType]
-    internal static int fl;
+    internal static int Uninitialized;
     [FixedAddressValueType]
-    internal static Progress fn;
+    internal static Progress InitializedNative;
     [FixedAddressValueType]
-    internal static Progress fp;
+    internal static Progress InitializedPerAppDomain;
     [FixedAddressValueType]
-    internal static int fu;
+    internal static int Initialized;
     [FixedAddressValueType]
-    internal static bool fw;
+    internal static bool IsDefaultDomain;
     [FixedAddressValueType]
-    internal static Progress fx;
+    internal static Progress InitializedVtables;
     [FixedAddressValueType]
-    internal static Progress fz;
+    internal static Progress InitializedPerProcess;
     [FixedAddressValueType]
     internal static unsafe void** __onexitend_app_domain;
     [FixedAddressValueType]
@@ -244,7 +244,7 @@ internal partial class Module1
 
     internal static int _AfxInitManaged() { return 0; }
 
-    internal static unsafe void jk() { _atexit_m(&jl); }
+    internal static unsafe void RegisterPostRawDllMainDestructor() { _atexit_m(&DestructPostRawDllMainAtExit); }
 
     [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
@@ -280,13 +280,13 @@ internal partial class Module1
                                                            void* p1, int p2,
                                                            void* p3);
 
-    internal static unsafe PostRawDllMain* ks(PostRawDllMain* p)
+    internal static unsafe PostRawDllMain* ConstructPostRawDllMain(PostRawDllMain* p)
     {
         RawDllMain(null, 1u, null);
         return p;
     }
 
-    internal static unsafe void ku() { RawDllMain(null, 0u, null); }
+    internal static unsafe void DestructPostRawDllMain() { RawDllMain(null, 0u, null); }
 
     [DllImport("UpdaterInteropNative", SetLastError = true,
                CallingConvention = CallingConvention.Cdecl)]
@@ -487,7 +487,7 @@ internal partial class Module1
 	internal static extern void __security_init_cookie();
 
 	[SecuritySafeCritical]
-	internal static unsafe int lc(void* cookie)
+	internal static unsafe int DefaultDomainDoNothing(void* cookie)
 	{
 		GC.KeepAlive(int.MaxValue);
 		return 0;
@@ -495,73 +495,73 @@ internal partial class Module1
 
     [SecuritySafeCritical]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool lf()
+    internal static bool DefaultDomainNeedsInitialization()
     {
-        return (ld() && !fs) ||
-               ((le() && !fy) && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
+        return (DefaultDomainHasPerProcess() && !DefaultDomainInitializedPerProcess) ||
+               ((DefaultDomainHasNative() && !DefaultDomainInitializedNative) && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool lg() { return fq; }
+    internal static bool DefaultDomainNeedsUninitialization() { return DefaultDomainEntered; }
 
-    internal static void li() { fu = 0; }
+    internal static void ResetInitialized() { Initialized = 0; }
 
-    internal static void lj() { fl = 0; }
+    internal static void ResetUninitialized() { Uninitialized = 0; }
 
-    internal static void lk() { fw = false; }
+    internal static void ResetIsDefaultDomain() { IsDefaultDomain = false; }
 
-    internal static void ll() { fx = Progress.NotStarted; }
+    internal static void ResetInitializedVtables() { InitializedVtables = Progress.NotStarted; }
 
-    internal static void lm() { fn = Progress.NotStarted; }
+    internal static void ResetInitializedNative() { InitializedNative = Progress.NotStarted; }
 
-    internal static void ln() { fz = Progress.NotStarted; }
+    internal static void ResetInitializedPerProcess() { InitializedPerProcess = Progress.NotStarted; }
 
-    internal static void lo() { fp = Progress.NotStarted; }
+    internal static void ResetInitializedPerAppDomain() { InitializedPerAppDomain = Progress.NotStarted; }
     
 	[SecuritySafeCritical]
-    internal static unsafe void lq(LanguageSupport* p) { SetErrorMessage((gcroot_String*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n"); lh(); }
+    internal static unsafe void InitializeDefaultAppDomain(LanguageSupport* p) { SetErrorMessage((gcroot_String*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n"); DefaultDomainInitialize(); }
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe void lu(LanguageSupport* p)
+    internal static unsafe void InitializeUninitializer(LanguageSupport* p)
     {
         SetErrorMessage((gcroot_String*)p, "The C++ module failed to load during registration for the unload events.\n");
-        ky(lz);
+        RegisterModuleUninitializer(DomainUnload);
     }
 
 	[SecurityCritical]
-    internal static void lw() { _app_exit_callback(); }
+    internal static void UninitializeAppDomain() { _app_exit_callback(); }
 
     [SecurityCritical]
-    internal static unsafe int lx(void* cookie)
+    internal static unsafe int _UninitializeDefaultDomain(void* cookie)
     {
         _exit_callback();
-        fs = false;
-        if (fv)
+        DefaultDomainInitializedPerProcess = false;
+        if (InitializedNativeFromCCTOR)
         {
             _cexit();
             __scrt_current_native_startup_state = __scrt_native_startup_state.uninitialized;
-            fv = false;
+            InitializedNativeFromCCTOR = false;
         }
-        fy = false;
+        DefaultDomainInitializedNative = false;
         return 0;
     }
 
 	[SecurityCritical]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[PrePrepareMethod]
-    internal static void lz(object A_0, EventArgs A_1)
+    internal static void DomainUnload(object source, EventArgs arguments)
     {
-        if (fu != 0)
+        if (Initialized != 0)
         {
-            bool flag = Interlocked.Exchange(ref fl, 1) == 0;
+            bool flag = Interlocked.Exchange(ref Uninitialized, 1) == 0;
             if (flag)
             {
-                bool flag2 = Interlocked.Decrement(ref ft) == 0;
-                lw();
+                bool flag2 = Interlocked.Decrement(ref AllDomainsCount) == 0;
+                UninitializeAppDomain();
                 if (flag2)
                 {
-                    ly();
+                    UninitializeDefaultDomain();
                 }
             }
         }
@@ -570,32 +570,32 @@ internal partial class Module1
 	[SecurityCritical]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
-    internal static unsafe void ma(LanguageSupport* p, Exception innerException)
+    internal static unsafe void Cleanup(LanguageSupport* p, Exception innerException)
     {
         try
         {
-            bool flag = Interlocked.Decrement(ref ft) == 0;
-            lw();
+            bool flag = Interlocked.Decrement(ref AllDomainsCount) == 0;
+            UninitializeAppDomain();
             if (flag)
             {
-                ly();
+                UninitializeDefaultDomain();
             }
         }
         catch (Exception value)
         {
-            kw(innerException, value);
+            ThrowNestedModuleLoadException(innerException, value);
         }
         catch
         {
-            kw(innerException, null);
+            ThrowNestedModuleLoadException(innerException, null);
         }
     }
 
 	[SecurityCritical]
-    internal static unsafe LanguageSupport* mb(LanguageSupport* p) { AllocErrorMessage((gcroot_String*)p); return p; }
+    internal static unsafe LanguageSupport* ConstructLanguageSupport(LanguageSupport* p) { AllocErrorMessage((gcroot_String*)p); return p; }
 
 	[SecurityCritical]
-    internal static unsafe void mc(LanguageSupport* p)
+    internal static unsafe void DestructLanguageSupport(LanguageSupport* p)
     {
         FreeErrorMessage((gcroot_String*)p);
     }
@@ -603,7 +603,7 @@ internal partial class Module1
     [SecurityCritical]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
-    internal static unsafe void md(LanguageSupport* p)
+    internal static unsafe void Initialize(LanguageSupport* p)
     {
         bool flag = false;
         RuntimeHelpers.PrepareConstrainedRegions();
@@ -616,26 +616,26 @@ internal partial class Module1
             }
             finally
             {
-                Interlocked.Increment(ref ft);
+                Interlocked.Increment(ref AllDomainsCount);
                 flag = true;
             }
-            lv(p);
+            _Initialize(p);
         }
         catch (Exception innerException)
         {
             if (flag)
             {
-                ma(p, innerException);
+                Cleanup(p, innerException);
             }
-            kx(GetErrorMessage((gcroot_String*)p), innerException);
+            ThrowModuleLoadException(GetErrorMessage((gcroot_String*)p), innerException);
         }
         catch
         {
             if (flag)
             {
-                ma(p, null);
+                Cleanup(p, null);
             }
-            kx(GetErrorMessage((gcroot_String*)p), null);
+            ThrowModuleLoadException(GetErrorMessage((gcroot_String*)p), null);
         }
     }
 
@@ -806,19 +806,19 @@ internal partial class Module1
     }
 
 	[DebuggerStepThrough]
-    internal static ModuleHandle mw() { return typeof(ThisModule).Module.ModuleHandle; }
+    internal static ModuleHandle ThisModuleHandle() { return typeof(ThisModule).Module.ModuleHandle; }
 
     [SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe delegate*<void*> mx(delegate*<void*> methodToken)
+    internal static unsafe delegate*<void*> ResolveMethod(delegate*<void*> methodToken)
     {
-        ModuleHandle moduleHandle = mw();
+        ModuleHandle moduleHandle = ThisModuleHandle();
         RuntimeMethodHandle runtimeMethodHandle = moduleHandle.ResolveMethodHandle((int) (IntPtr) methodToken);
         IntPtr functionPointer = runtimeMethodHandle.GetFunctionPointer();
         return (delegate*<void*>) functionPointer.ToPointer();
     }
 
-    internal static void kw(Exception innerException,
+    internal static void ThrowNestedModuleLoadException(Exception innerException,
                                  Exception nestedException)
     {
         throw new ModuleLoadExceptionHandlerException(
@@ -827,17 +827,17 @@ internal partial class Module1
             nestedException);
     }
 
-    internal static void kx(string errorMessage)
+    internal static void ThrowModuleLoadException(string errorMessage)
     {
         throw new ModuleLoadException(errorMessage);
     }
 
-    internal static void kx(string errorMessage, Exception innerException)
+    internal static void ThrowModuleLoadException(string errorMessage, Exception innerException)
     {
         throw new ModuleLoadException(errorMessage, innerException);
     }
 
-    internal static void ky(EventHandler handler)
+    internal static void RegisterModuleUninitializer(EventHandler handler)
     {
         ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }

@@ -40,13 +40,13 @@ public unsafe class ModuleTests
     public void ModuleIsInitializedWhenLoaded()
     {
         LoadModule();
-        Assert.Equal(1, Module1.fu);
-        Assert.Equal(Progress.Finished, Module1.fx);
-        Assert.Equal(Progress.Finished, Module1.fn);
-        Assert.Equal(Progress.Finished, Module1.fz);
-        Assert.Equal(Progress.Finished, Module1.fp);
-        Assert.True(Module1.fs);
-        Assert.True(Module1.fq);
+        Assert.Equal(1, Module1.Initialized);
+        Assert.Equal(Progress.Finished, Module1.InitializedVtables);
+        Assert.Equal(Progress.Finished, Module1.InitializedNative);
+        Assert.Equal(Progress.Finished, Module1.InitializedPerProcess);
+        Assert.Equal(Progress.Finished, Module1.InitializedPerAppDomain);
+        Assert.True(Module1.DefaultDomainInitializedPerProcess);
+        Assert.True(Module1.DefaultDomainEntered);
         Assert.True(Module1.gk != null);
         Assert.Equal(32uL, Module1.gl);
         Assert.True(Module1.__onexitbegin_app_domain != null);
@@ -71,20 +71,20 @@ public unsafe class ModuleTests
     static void ShutDownTwice()
     {
         Module1._atexit_m(&First);
-        Module1.lz(null, EventArgs.Empty);
-        Module1.lz(null, EventArgs.Empty);
-        Record(" fs=" + Module1.fs + " ft=" + Module1.ft + " lock=" + Module1.mn());
+        Module1.DomainUnload(null, EventArgs.Empty);
+        Module1.DomainUnload(null, EventArgs.Empty);
+        Record(" DefaultDomainInitializedPerProcess=" + Module1.DefaultDomainInitializedPerProcess + " AllDomainsCount=" + Module1.AllDomainsCount + " lock=" + Module1.mn());
     }
 
     [Fact]
     public void ShutDownRunsOnceAndFreesTheLock()
     {
-        Assert.Equal("1 fs=False ft=0 lock=False", RunInSecondDomain(ShutDownTwice));
+        Assert.Equal("1 DefaultDomainInitializedPerProcess=False AllDomainsCount=0 lock=False", RunInSecondDomain(ShutDownTwice));
     }
 
     static void LockCountReturnsToZero()
     {
-        Module1.lz(null, EventArgs.Empty);
+        Module1.DomainUnload(null, EventArgs.Empty);
         Module1.mo();
         Module1.mo();
         Record(" " + Module1.ms() + Module1.mt());
