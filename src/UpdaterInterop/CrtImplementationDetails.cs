@@ -1,4 +1,4 @@
-// namespace CrtImplementationDetails: <CrtImplementationDetails>, the C++/CLI runtime types that Module1 uses
+// namespace CrtImplementationDetails, C++/CLI's <CrtImplementationDetails>: the runtime types that Module1 uses
 
 using System;
 using System.Collections.Generic;

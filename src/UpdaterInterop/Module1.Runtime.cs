@@ -28,11 +28,11 @@ internal partial class Module1
     [FixedAddressValueType]
     internal static int AllDomainsCount;
     [FixedAddressValueType]
-    internal static unsafe void* gk;
+    internal static unsafe void* __onexitbegin_m;
     [FixedAddressValueType]
-    internal static unsafe void* go;
+    internal static unsafe void* __onexitend_m;
     [FixedAddressValueType]
-    internal static ulong gl;
+    internal static ulong __exit_list_size;
     [FixedAddressValueType]
     internal static uint __scrt_native_dllmain_reason = uint.MaxValue;
     [FixedAddressValueType]
@@ -121,28 +121,28 @@ internal partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static object ml()
+    internal static object _lock_Get()
     {
-        ValueType handle = mi();
+        ValueType handle = _lock_handle();
         return handle != null ? ((GCHandle)handle).Target : null;
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void mk(object value)
+    internal static unsafe void _lock_Set(object value)
     {
-        gm = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+        _lock = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void mm()
+    internal static unsafe void _lock_Destruct()
     {
-        ValueType handle = mi();
+        ValueType handle = _lock_handle();
         if (handle != null)
         {
             ((GCHandle)handle).Free();
-            gm = null;
+            _lock = null;
         }
     }
 
@@ -152,28 +152,28 @@ internal partial class Module1
     internal static unsafe int _atexit_m(delegate*<void> func)
     {
         int result = -1;
-        if (ms())
+        if (__global_lock())
         {
             try
             {
-                void** begin = (void**)DecodePointer(gk);
-                void** end = (void**)DecodePointer(go);
+                void** begin = (void**)DecodePointer(__onexitbegin_m);
+                void** end = (void**)DecodePointer(__onexitend_m);
                 ulong count = (ulong)(end - begin);
-                if (count == gl)
+                if (count == __exit_list_size)
                 {
-                    IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((long)(2 * gl * (ulong)sizeof(void*))));
+                    IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((long)(2 * __exit_list_size * (ulong)sizeof(void*))));
                     begin = (void**)grown.ToPointer();
                     end = begin + count;
-                    gl *= 2;
-                    gk = EncodePointer(begin);
+                    __exit_list_size *= 2;
+                    __onexitbegin_m = EncodePointer(begin);
                 }
                 *end++ = EncodePointer(func);
-                go = EncodePointer(end);
+                __onexitend_m = EncodePointer(end);
                 result = 0;
             }
             finally
             {
-                mt();
+                __global_unlock();
             }
         }
         return result;
@@ -200,20 +200,20 @@ internal partial class Module1
             __onexitbegin_app_domain = null;
             __onexitend_app_domain = null;
             __exit_list_size_app_domain = 0;
-            mv();
+            __dealloc_global_lock();
         }
     }
 
     [SecurityCritical]
     internal static unsafe void _exit_callback()
     {
-        if (gl != 0)
+        if (__exit_list_size != 0)
         {
-            _exit_list_run(gk, go);
-            gk = null;
-            go = null;
-            gl = 0;
-            mv();
+            _exit_list_run(__onexitbegin_m, __onexitend_m);
+            __onexitbegin_m = null;
+            __onexitend_m = null;
+            __exit_list_size = 0;
+            __dealloc_global_lock();
         }
     }
 }

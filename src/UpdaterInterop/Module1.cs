@@ -28,9 +28,9 @@ internal partial class Module1
     [FixedAddressValueType]
     internal static unsafe void** __onexitend_app_domain;
     [FixedAddressValueType]
-    internal static unsafe void* gm;
+    internal static unsafe void* _lock;
     [FixedAddressValueType]
-    internal static int gn;
+    internal static int _lock_ref_count;
     [FixedAddressValueType]
     internal static ulong __exit_list_size_app_domain;
     [FixedAddressValueType]
@@ -678,11 +678,11 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe ValueType mi()
+    internal static unsafe ValueType _lock_handle()
     {
-        if (gm != null)
+        if (_lock != null)
         {
-            IntPtr value = new IntPtr(gm);
+            IntPtr value = new IntPtr(_lock);
             return (ValueType) GCHandle.FromIntPtr(value);
         }
         return null;
@@ -690,57 +690,57 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe void mj(object value)
+    internal static unsafe void _lock_Construct(object value)
     {
-        gm = null;
-        mk(value);
+        _lock = null;
+        _lock_Set(value);
     }
 
     [SecurityCritical]
 	[DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool mn() { return ml() != null; }
+    internal static bool _lock_IsInitialized() { return _lock_Get() != null; }
 
 	[SecurityCritical]
     [DebuggerStepThrough]
-    internal static void mo()
+    internal static void _lock_AddRef()
     {
-        if (!mn())
+        if (!_lock_IsInitialized())
         {
-            mj(new object());
-            gn = 0;
+            _lock_Construct(new object());
+            _lock_ref_count = 0;
         }
-        gn++;
+        _lock_ref_count++;
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static void mp()
+    internal static void _lock_RemoveRef()
     {
-        gn--;
-        if (gn == 0)
+        _lock_ref_count--;
+        if (_lock_ref_count == 0)
         {
-            mm();
+            _lock_Destruct();
         }
     }
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static void mq() { Monitor.Enter(ml()); }
+    internal static void _lock_Enter() { Monitor.Enter(_lock_Get()); }
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static void mr() { Monitor.Exit(ml()); }
+    internal static void _lock_Exit() { Monitor.Exit(_lock_Get()); }
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool ms()
+    internal static bool __global_lock()
     {
         bool flag = false;
-        if (mn())
+        if (_lock_IsInitialized())
         {
-            mq();
+            _lock_Enter();
             flag = true;
         }
         return flag;
@@ -749,12 +749,12 @@ internal partial class Module1
     [SecurityCritical]
     [DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool mt()
+    internal static bool __global_unlock()
     {
         bool flag = false;
-        if (mn())
+        if (_lock_IsInitialized())
         {
-            mr();
+            _lock_Exit();
             flag = true;
         }
         return flag;
@@ -763,15 +763,15 @@ internal partial class Module1
     [SecurityCritical]
 	[DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool mu()
+    internal static bool __alloc_global_lock()
     {
-        mo();
-        return mn();
+        _lock_AddRef();
+        return _lock_IsInitialized();
     }
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static void mv() { mp(); }
+    internal static void __dealloc_global_lock() { _lock_RemoveRef(); }
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
@@ -779,12 +779,12 @@ internal partial class Module1
     {
         bool flag = true;
         int result = 0;
-        if (mu() == flag)
+        if (__alloc_global_lock() == flag)
         {
             IntPtr hglobal = Marshal.AllocHGlobal(256);
-            gk = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
-            go = gk;
-            gl = 32uL;
+            __onexitbegin_m = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32uL;
             result = 1;
         }
         return result;
@@ -795,7 +795,7 @@ internal partial class Module1
     internal static unsafe int _initatexit_app_domain()
     {
         bool flag = true;
-        if (mu() == flag)
+        if (__alloc_global_lock() == flag)
         {
             IntPtr hglobal = Marshal.AllocHGlobal(256);
             __onexitbegin_app_domain = (void**)EncodePointer(hglobal.ToPointer());

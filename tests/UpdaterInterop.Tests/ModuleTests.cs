@@ -47,8 +47,8 @@ public unsafe class ModuleTests
         Assert.Equal(Progress.Finished, Module1.InitializedPerAppDomain);
         Assert.True(Module1.DefaultDomainInitializedPerProcess);
         Assert.True(Module1.DefaultDomainEntered);
-        Assert.True(Module1.gk != null);
-        Assert.Equal(32uL, Module1.gl);
+        Assert.True(Module1.__onexitbegin_m != null);
+        Assert.Equal(32uL, Module1.__exit_list_size);
         Assert.True(Module1.__onexitbegin_app_domain != null);
     }
 
@@ -73,25 +73,25 @@ public unsafe class ModuleTests
         Module1._atexit_m(&First);
         Module1.DomainUnload(null, EventArgs.Empty);
         Module1.DomainUnload(null, EventArgs.Empty);
-        Record(" DefaultDomainInitializedPerProcess=" + Module1.DefaultDomainInitializedPerProcess + " AllDomainsCount=" + Module1.AllDomainsCount + " lock=" + Module1.mn());
+        Record(" process=" + Module1.DefaultDomainInitializedPerProcess + " domains=" + Module1.AllDomainsCount + " lock=" + Module1._lock_IsInitialized());
     }
 
     [Fact]
     public void ShutDownRunsOnceAndFreesTheLock()
     {
-        Assert.Equal("1 DefaultDomainInitializedPerProcess=False AllDomainsCount=0 lock=False", RunInSecondDomain(ShutDownTwice));
+        Assert.Equal("1 process=False domains=0 lock=False", RunInSecondDomain(ShutDownTwice));
     }
 
     static void LockCountReturnsToZero()
     {
         Module1.DomainUnload(null, EventArgs.Empty);
-        Module1.mo();
-        Module1.mo();
-        Record(" " + Module1.ms() + Module1.mt());
-        Module1.mp();
-        Record(" " + Module1.mn());
-        Module1.mp();
-        Record(" " + Module1.mn() + Module1.ms() + Module1.mt());
+        Module1._lock_AddRef();
+        Module1._lock_AddRef();
+        Record(" " + Module1.__global_lock() + Module1.__global_unlock());
+        Module1._lock_RemoveRef();
+        Record(" " + Module1._lock_IsInitialized());
+        Module1._lock_RemoveRef();
+        Record(" " + Module1._lock_IsInitialized() + Module1.__global_lock() + Module1.__global_unlock());
     }
 
     [Fact]
