@@ -189,11 +189,11 @@ internal partial class Module1
 
     internal static unsafe void ResetWrapper(msclr.auto_gcroot_CWrapper* p, UpdaterWrapperDotNet.CWrapper _new_ptr)
     {
-        if ((object)GetWrapper((gcroot_CWrapper*)p) != (object)_new_ptr)
+        if (GetWrapper((gcroot_CWrapper*)p) != _new_ptr)
         {
-            if ((object)GetWrapper((gcroot_CWrapper*)p) != null)
+            if (GetWrapper((gcroot_CWrapper*)p) != null)
             {
-                IDisposable obj = (IDisposable) GetWrapper((gcroot_CWrapper*)p);
+                IDisposable obj = GetWrapper((gcroot_CWrapper*)p);
                 if (obj != null)
                 {
                     obj.Dispose();
@@ -472,8 +472,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool __scrt_is_safe_for_managed_code()
     {
-        uint value = __scrt_native_dllmain_reason;
-        switch (value)
+        switch (__scrt_native_dllmain_reason)
         {
             case 0U:
             case 1U:
@@ -554,12 +553,11 @@ internal partial class Module1
     {
         if (Initialized != 0)
         {
-            bool flag = Interlocked.Exchange(ref Uninitialized, 1) == 0;
-            if (flag)
+            if (Interlocked.Exchange(ref Uninitialized, 1) == 0)
             {
-                bool flag2 = Interlocked.Decrement(ref AllDomainsCount) == 0;
+                bool lastDomain = Interlocked.Decrement(ref AllDomainsCount) == 0;
                 UninitializeAppDomain();
-                if (flag2)
+                if (lastDomain)
                 {
                     UninitializeDefaultDomain();
                 }
@@ -574,9 +572,9 @@ internal partial class Module1
     {
         try
         {
-            bool flag = Interlocked.Decrement(ref AllDomainsCount) == 0;
+            bool lastDomain = Interlocked.Decrement(ref AllDomainsCount) == 0;
             UninitializeAppDomain();
-            if (flag)
+            if (lastDomain)
             {
                 UninitializeDefaultDomain();
             }
@@ -683,7 +681,7 @@ internal partial class Module1
         if (_lock != null)
         {
             IntPtr value = new IntPtr(_lock);
-            return (ValueType) GCHandle.FromIntPtr(value);
+            return GCHandle.FromIntPtr(value);
         }
         return null;
     }
@@ -777,9 +775,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        bool flag = true;
         int result = 0;
-        if (__alloc_global_lock() == flag)
+        if (__alloc_global_lock())
         {
             IntPtr hglobal = Marshal.AllocHGlobal(256);
             __onexitbegin_m = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
@@ -794,8 +791,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool flag = true;
-        if (__alloc_global_lock() == flag)
+        if (__alloc_global_lock())
         {
             IntPtr hglobal = Marshal.AllocHGlobal(256);
             __onexitbegin_app_domain = (void**)EncodePointer(hglobal.ToPointer());
